@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+namespace ZaldaLio
+{
+	/// <summary>
+	/// Holds no fields or behaviour yet.
+	/// </summary>
+	public class ShieldModel
+		
+	{
+
+
+		public ShieldModel ()
+		{
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using System.Security.Cryptography;
+
+namespace ZaldaLio
+{
+	/// <summary>
+	/// Holds no fields or behaviour yet.
+	/// </summary>
+	public class ShieldStats
+	{
+	    public ShieldStats ()
+		{
+		}
+	}
+}

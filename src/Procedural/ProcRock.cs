@@ -203,8 +203,8 @@ namespace Procedural
 
 
 		/// <summary>
-		/// The build block runs only while Generated is false. Bounds can be refreshed on request
-		/// either way.
+		/// The build block runs only while Generated is false, which play mode sets after the first
+		/// build; in edit mode it runs every frame. Bounds can be refreshed on request either way.
 		/// </summary>
 		void LateUpdate()
 		{
@@ -250,7 +250,7 @@ namespace Procedural
 				bUpdateBounds = false;
 			}
 
-			Generated = true;
+			if ( Application.isPlaying ) Generated = true;
 		}
 
 

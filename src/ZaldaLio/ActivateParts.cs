@@ -1,5 +1,5 @@
 using UnityEngine;
-using col = GuiColor;
+using col = ZaldaLio.col;
 
 namespace ZaldaLio
 {

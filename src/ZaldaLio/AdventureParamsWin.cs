@@ -43,7 +43,7 @@ namespace ZaldaLio
 		{
 			if (!Visible()) { return; }
 
-			string gui = global::gui.ButtonOver;
+			string gui = global::ZaldaLio.gui.ButtonOver;
 			// Closing this panel also hides the campaign panel.
 			if (input.mc1 && gui == butclose.ID) { MakeVisible(false); CampaignParamsWin.MakeVisible(false); }
 

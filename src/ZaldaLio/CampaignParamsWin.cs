@@ -42,7 +42,7 @@ namespace ZaldaLio
 		{
 			if (!Visible()) { return; }
 
-			string gui = global::gui.ButtonOver;
+			string gui = global::ZaldaLio.gui.ButtonOver;
 			// Closing this panel also hides the adventure panel.
 			if (input.mc1 && gui == butclose.ID) { AdventureParamsWin.MakeVisible(false); MakeVisible(false); }
 

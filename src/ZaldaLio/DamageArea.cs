@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using mt=MT;
-using col=GuiColor;
+using mt = ZaldaLio.mt;
+using col = ZaldaLio.col;
 using UnityEngine.AI;
 
 namespace ZaldaLio
@@ -79,7 +79,7 @@ public class DamageArea : MonoBehaviour
 		enemy=!act.Enemy;
 		}
 		else
-		new Damage(!Enemy,mt.rndf(Min,Max),pos,Dist,Type1,Type1){Power=power,Magical=true}.Execute();
+		new Damage(!Enemy,mt.rndf(Min,Max),pos,Dist,Type1,Type1,act){Power=power,Magical=true}.Execute();
 
 		if (EffectName.Replace(" ",string.Empty)!=string.Empty)
 		{

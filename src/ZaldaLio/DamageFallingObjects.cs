@@ -1,6 +1,6 @@
 using UnityEngine;
-using mt=MT;
-using col=GuiColor;
+using mt = ZaldaLio.mt;
+using col = ZaldaLio.col;
 using UnityEngine.AI;
 
 namespace ZaldaLio

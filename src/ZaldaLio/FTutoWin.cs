@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic; //Dictionaries and Lists
 using System.Linq;
 using System.IO; //reading and writint to a file
-using col = GuiColor;
+using col = ZaldaLio.col;
 
 namespace ZaldaLio
 {

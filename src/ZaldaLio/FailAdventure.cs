@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using col = GuiColor;
+using col = ZaldaLio.col;
 
 namespace ZaldaLio
 {

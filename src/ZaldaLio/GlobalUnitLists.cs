@@ -2,10 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using AdvancedInspector;
 using System.Xml.Serialization;
-using col = GuiColor;
-using mt = MT;
-using scr = ScriptActor;
-using sr = StringFormatRoutines;
+using col = ZaldaLio.col;
+using mt = ZaldaLio.mt;
+using scr = ZaldaLio.Script;
+using sr = ZaldaLio.sr;
 using System;
 using UnityEngine.AI;
 

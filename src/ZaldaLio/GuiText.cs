@@ -445,6 +445,11 @@ namespace ZaldaLio
 		
 		public string Sound;
 
+		// A message with no place or colour of its own shows as an error does.
+		public GuiTitleText(string txt) : this(txt, 400, 80f, col.red)
+		{
+		}
+
 		public GuiTitleText(string txt, int y, float tim, Color clr, string sound = null)
 		{
 			pos = new Vector3(960f, y, 700f);

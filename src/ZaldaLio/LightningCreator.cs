@@ -1,5 +1,5 @@
 using UnityEngine;
-using mt=MT;
+using mt = ZaldaLio.mt;
 
 namespace ZaldaLio
 {

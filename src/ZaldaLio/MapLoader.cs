@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using mt=MT;
-using col = GuiColor;
+using mt = ZaldaLio.mt;
+using col = ZaldaLio.col;
 
 namespace ZaldaLio
 {

@@ -48,8 +48,8 @@ namespace ZaldaLio
 			// map is loaded.
 			if (!Visible()) { return; }
 
-			string gui = global::gui.ButtonOver;
-			string txt = global::gui.TextOver;
+			string gui = global::ZaldaLio.gui.ButtonOver;
+			string txt = global::ZaldaLio.gui.TextOver;
 			if (input.mc1 && gui == butclose.ID) { MakeVisible(false); }
 
 			if (input.mc1)

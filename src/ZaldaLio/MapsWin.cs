@@ -60,7 +60,7 @@ namespace ZaldaLio
 		{
 			if (!Visible()) { return; }
 
-			string gui = global::gui.ButtonOver;
+			string gui = global::ZaldaLio.gui.ButtonOver;
 
 			// The argument to AddNewMap matches the button label: 0 exterior, 1 cave, 2 interior.
 			// Update then rebuilds the list.

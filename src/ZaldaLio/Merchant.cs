@@ -6,11 +6,11 @@ using System.IO;
 using System.Linq;
 using System;
 
-using col = GuiColor;
-using scr = ScriptActor;
-using sr = StringFormatRoutines;
-using mt = MT;
-using scn = ScriptNode;
+using col = ZaldaLio.col;
+using scr = ZaldaLio.Script;
+using sr = ZaldaLio.sr;
+using mt = ZaldaLio.mt;
+using scn = ZaldaLio.scn;
 
 namespace ZaldaLio
 {

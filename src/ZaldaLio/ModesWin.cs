@@ -39,7 +39,7 @@ namespace ZaldaLio
 		{
 			if (!Visible()) { return; }
 
-			string gui = global::gui.ButtonOver;
+			string gui = global::ZaldaLio.gui.ButtonOver;
 			if (input.mc1 && gui == butSave.ID) { GD.EditorSaveAll(); }
 			// Only opens when a map is loaded, because MapParamsWin reads and writes GD.map
 			// without checking it.

@@ -1,7 +1,7 @@
 using System.Text;
 using UnityEngine;
 using ZaldaLio;
-using ZaldaLio.Procedural;
+using Procedural;
 
 namespace ZaldaLio
 {

@@ -9,7 +9,7 @@ namespace ZaldaLio
 /// Static state and logic for playing and editing scenes. Only one scene is open at a time, held in
 /// CurScene, CurStep and CurStepNum.
 /// </summary>
-public static class SceneController
+public static class scn
     {
         //////////////////////////////////////////////////
         // Scene Control variables

@@ -9,7 +9,7 @@ namespace ZaldaLio
     /// Parsing helpers for script text. Words are separated by spaces, and word positions count
     /// from 1.
     /// </summary>
-    public static class ScriptReader
+    public static class sr
     {
         // #############################################################
         // # COUNTING AND TAKING WORDS FROM A LINE #####################

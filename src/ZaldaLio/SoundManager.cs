@@ -38,12 +38,12 @@ namespace ZaldaLio
 		/// volume changes.
 		/// </summary>
 		public void Volume(){
-			float vol = SoundManager.SoundVolume; if (music) { vol = SoundManager.MusicVolume; }
+			float vol = snd.SoundVolume; if (music) { vol = snd.MusicVolume; }
 			if (psr != null) { psr.ActingVariation.AdjustVolumeWoC(basevolume * vol); }
 		}
     }
 
-    public static class SoundManager
+    public static class snd
     {
         public static float SoundVolume = 1; 
         public static float MusicVolume = 1;

@@ -509,7 +509,7 @@ namespace ZaldaLio
     /// <summary>
     /// Sets the layout cursor and spacing. The last argument picks which axis ToStart resets.
     /// </summary>
-    public static void SetCurrentPos(int x, int y, int z,int spx,int spy,bool vertical = false)
+    public static void SetCurrentPos(int x, int y, int z,int spx = 5,int spy = 5,bool vertical = false)
         {
         curx = x;
         cury = y;

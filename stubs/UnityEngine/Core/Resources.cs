@@ -5,6 +5,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone
+		{
+			get { return true; }
+		}
+	}
+
 	public static class Resources
 	{
 		static readonly Dictionary<string, Func<Object>> builders = new Dictionary<string, Func<Object>>();
@@ -54,6 +62,11 @@ namespace UnityEngine
 					if (o != null && systemTypeInstance.IsInstanceOfType(o)) found.Add(o);
 				}
 			return found.ToArray();
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation();
 		}
 
 		internal static void Reset()

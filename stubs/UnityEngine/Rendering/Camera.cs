@@ -10,6 +10,11 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 
+		// Nothing is drawn; a render leaves the target as it was.
+		public void Render()
+		{
+		}
+
 		public float aspect
 		{
 			get { return (float)Screen.width / Screen.height; }

@@ -81,6 +81,12 @@ namespace UnityEngine
 
 		bool ownMaterial;
 
+		public Material[] materials
+		{
+			get { return new[] { material }; }
+			set { material = value.Length > 0 ? value[0] : null; }
+		}
+
 		public Bounds bounds
 		{
 			get { return new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale)); }
@@ -93,5 +99,42 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
+	}
+}
+
+namespace UnityEngine
+{
+	public class Font : Object
+	{
+	}
+
+	public class LineRenderer : Renderer
+	{
+		public Vector3[] positions = new Vector3[0];
+
+		public void SetPositions(Vector3[] points)
+		{
+			positions = (Vector3[])points.Clone();
+		}
+	}
+
+	public enum LightShadows
+	{
+		None,
+		Hard,
+		Soft
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1f;
+		public LightShadows shadows;
+	}
+
+	public static class RenderSettings
+	{
+		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+		public static float ambientIntensity = 1f;
 	}
 }

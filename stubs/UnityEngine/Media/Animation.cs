@@ -1,0 +1,48 @@
+// Stand-in for Unity's legacy Animation (headless engine replacement): clips are not played; each named state keeps
+// its wrap mode and speed, and Play records the clip asked for.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Loop = 2
+	}
+
+	public class AnimationState
+	{
+		public string name;
+		public WrapMode wrapMode;
+		public float speed = 1f;
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public string playing = "";
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name };
+				return s;
+			}
+		}
+
+		public bool Play(string name)
+		{
+			playing = name;
+			return true;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return new List<AnimationState>(states.Values).GetEnumerator();
+		}
+	}
+}

@@ -25,10 +25,31 @@ namespace Player
 		public static Runner Start(string scene, bool edit, TextWriter output)
 		{
 			EngineLoop.Reset();
+			FreshStatics(typeof(Balls_Moving_SC).Assembly);
 			EngineLoop.EditMode = edit;
-			Application.dataPath = Path.GetFullPath(Environment.GetEnvironmentVariable("GAMEDATA_ROOT") ?? "Assets");
+			Application.dataPath = DataPath();
 			Scenes.Build(scene, output);
 			return new Runner(output);
+		}
+
+		// Each start is a fresh launch of the program: the scripts' static fields as at program start.
+		static void FreshStatics(Assembly scripts)
+		{
+			Type[] types = scripts.GetTypes().Where(t => !t.ContainsGenericParameters).ToArray();
+			foreach (Type t in types)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			foreach (Type t in types)
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+		}
+
+		// The project's Assets folder: the nearest one above the working folder or the program.
+		static string DataPath()
+		{
+			foreach (string start in new[] { Environment.CurrentDirectory, AppDomain.CurrentDomain.BaseDirectory })
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+					if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Gamedata"))) return Path.Combine(d.FullName, "Assets");
+			return Path.GetFullPath("Assets");
 		}
 
 		public void Frames(int n)

@@ -15,6 +15,7 @@ namespace Player
 	{
 		static readonly Dictionary<string, Action<TextWriter>> builders = new Dictionary<string, Action<TextWriter>>
 		{
+			{ "game", o => GameScene.Build() },
 			{ "balls", o => Balls() },
 			{ "collapse", o => Collapse() },
 			{ "gamelog", o => GameLogScene() },

@@ -31,9 +31,50 @@ namespace Player
 			StringBuilder sb = new StringBuilder();
 			foreach (GUI.Drawn d in GUI.Items)
 				sb.AppendLine(d.kind + " " + R(d.rect) + " \"" + d.text + "\"");
+			GameObject panel = GameObject.Find("GUIPanel");
+			if (panel != null)
+			{
+				// The game: what its GUI shows, top to bottom.
+				foreach (UIWidget w in Widgets(panel))
+					sb.AppendLine(Widget(w));
+				return sb.ToString();
+			}
 			foreach (GameObject go in EngineLoop.Scene)
 				if (go.transform.parent == null) Object(go, 0, sb);
 			return sb.ToString();
+		}
+
+		// The visible NGUI widgets, top to bottom, then left to right.
+		static UIWidget[] Widgets(GameObject panel)
+		{
+			Rect screen = new Rect(0f, 0f, Screen.width, Screen.height);
+			return panel.GetComponentsInChildren<UIWidget>().Where(w => w.IsVisible() && Overlaps(w.ScreenRect(), screen) && !(w is UILabel l && l.text == "" && w.GetComponentInParentOf() == null))
+				.OrderBy(w => Mathf.Round(w.ScreenRect().y)).ThenBy(w => w.ScreenRect().x).ToArray();
+		}
+
+		static bool Overlaps(Rect a, Rect b)
+		{
+			return a.xMin < b.xMax && b.xMin < a.xMax && a.yMin < b.yMax && b.yMin < a.yMax;
+		}
+
+		static string Widget(UIWidget w)
+		{
+			string prefab = w.gameObject.name.Replace("(Clone)", "");
+			string where = R(w.ScreenRect());
+			if (w is UILabel l)
+			{
+				UIInput input = w.GetComponentInParentOf();
+				return (input != null ? "input " : "text ") + where + " \"" + l.text + "\"";
+			}
+			if (w is UITexture) return "image " + prefab + " " + where;
+			if (prefab == "Window4" || prefab == "BlackPanel64") return "window " + where;
+			if (prefab.Contains("Button")) return "button " + where + (w is UISprite bs && bs.spriteName != "" ? " " + bs.spriteName : "");
+			return "sprite " + where + " " + (w is UISprite s ? s.spriteName : prefab);
+		}
+
+		static UIInput GetComponentInParentOf(this UIWidget w)
+		{
+			return w.transform.parent == null ? null : w.transform.parent.GetComponent<UIInput>();
 		}
 
 		// A visible widget that shows the text.
@@ -41,6 +82,10 @@ namespace Player
 		{
 			foreach (GUI.Drawn d in GUI.Items)
 				if (d.text == text) return d.rect;
+			GameObject panel = GameObject.Find("GUIPanel");
+			if (panel != null)
+				foreach (UIWidget w in Widgets(panel).Reverse())
+					if (w is UILabel l && l.text == text) return w.ScreenRect();
 			throw new ArgumentException("nothing visible shows \"" + text + "\"");
 		}
 

@@ -122,9 +122,29 @@ namespace ZaldaLio
 				Application.Quit();
 			}
 			
-			// A fade or a playing scene stops all game logic; only the gui is refreshed.
+			// A fade or a playing scene stops all game logic; only the gui is refreshed. The fader
+			// darkens to black while FadeToBlack, then clears it and lightens back, in half a second each.
 			if(GD.Fading)
 			{
+				gui.FadePanel.AddAlpha((GD.FadeToBlack ? 2f : -2f) * Time.unscaledDeltaTime);
+				if(GD.FadeToBlack && gui.FadePanel.GetAlpha() >= 1f)
+				{
+					GD.FadeToBlack = false;
+					// Once black, the adventure asked for starts, or the party's own goes on.
+					if(GD.LoadingAdventure != null)
+					{
+						GD.LoadAdventure(GD.LoadingAdventure);
+						GD.InitiateGamePlay(false);
+						GD.LoadingAdventure = null;
+					}
+					if(GD.ContinueAdventure)
+					{
+						GD.ContinueAdventure = false;
+						party.ContinueAdventure();
+					}
+				}
+				else if(!GD.FadeToBlack && gui.FadePanel.GetAlpha() <= 0f)
+					GD.Fading = false;
 				gui.Update();
 				return;
 			}

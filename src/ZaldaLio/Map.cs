@@ -1100,6 +1100,72 @@ namespace ZaldaLio {
             Encounters.Clear();
         }
 
+        /// <summary>
+        /// Counterpart of RemoveEditorEncounters: replaces Encounters with up to NumEncounters
+        /// random bands at levels MinLevel..MaxLevel. Encounter points are used first, in random
+        /// order, each with its own group or else the group at that spot; then random spots inside
+        /// the encounter zones, with the zone's group. Spots without a group get no band. In the
+        /// editor the bands are shown; in play they spawn when the party comes near.
+        /// </summary>
+        public void PlaceEncounters()
+        {
+            // Bands of an earlier visit lost their actors when the map changed.
+            foreach (Band b in Encounters) { if (b.go != null) { GameObject.Destroy(b.go); } }
+            Encounters.Clear();
+            if (NumEncounters <= 0) { return; }
+
+            int lmin = Math.Max(1, Math.Min(MinLevel, MaxLevel));
+            int lmax = Math.Max(lmin, Math.Max(MinLevel, MaxLevel));
+
+            List<EncounterPoint> points = new List<EncounterPoint>(EncounterPoints);
+            while (Encounters.Count < NumEncounters && points.Count > 0)
+            {
+                EncounterPoint ep = points[mt.rnd(0, points.Count - 1)];
+                points.Remove(ep);
+                EncounterGroup g = ep.group != null ? ep.group : GetGroupAt(ep.pos);
+                PlaceEncounter(g, ep.pos, mt.rnd(lmin, lmax));
+            }
+
+            // Zone spots are kept 15 apart from other encounters; in play they must be reachable
+            // and farther than 40 from the party, or Band.DecideAction would drop them.
+            List<EncounterZone> zones = new List<EncounterZone>();
+            foreach (EncounterZone ez in EncounterZones) { if (ez.group != null) { zones.Add(ez); } }
+            int tries = 0;
+            while (Encounters.Count < NumEncounters && zones.Count > 0 && tries < NumEncounters * 30)
+            {
+                tries++;
+                EncounterZone ez = zones[mt.rnd(0, zones.Count - 1)];
+                Vector2 p = new Vector2(mt.rndf(ez.LowX(), ez.HighX()), mt.rndf(ez.LowY(), ez.HighY()));
+                bool free = true;
+                foreach (Band b in Encounters) { if (mt.Distance(p, b.pos) < 15) { free = false; } }
+                if (!free) { continue; }
+                if (GD.GameMode == 1)
+                {
+                    if (!pf.PointAccessible(p)) { continue; }
+                    if (party.chars.Count > 0 && mt.Distance(p, party.AveragePartyPosition()) < 40) { continue; }
+                }
+                PlaceEncounter(ez.group, p, mt.rnd(lmin, lmax));
+            }
+        }
+
+        /// <summary>
+        /// One random band of the group at p, or null when the group cannot make one.
+        /// </summary>
+        Band PlaceEncounter(EncounterGroup g, Vector2 p, int lv)
+        {
+            if (g == null || g.BandModels.Count == 0) { return null; }
+            BandModel bm = GD.GetBandModel(g.SelectRandomBandModel(lv));
+            // BandModel.SelectCreatureID never ends with fewer than two creature kinds.
+            if (bm == null || bm.Creatures.Count < 2) { return null; }
+            Band b = bm.GenerateBand(lv);
+            if (b.LeaderID == null && b.creIDs.Count == 0) { return null; }
+            b.pos = p;
+            b.Encounter = true;
+            Encounters.Add(b);
+            if (GD.GameMode == 2) { b.ShowInEditor(); }
+            return b;
+        }
+
         //Band Generation from Map
         public void RemoveNullChars()
         {

@@ -10,9 +10,10 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 
-		// Nothing is drawn; a render leaves the target as it was.
+		// Nothing is drawn: the target keeps its pixels; the camera's scripts get OnPostRender as after a render.
 		public void Render()
 		{
+			EngineLoop.SendToObject(gameObject, "OnPostRender");
 		}
 
 		public float aspect

@@ -22,12 +22,12 @@ namespace Player
 		}
 
 		// Builds the scene as Unity would load it, then sends the first messages (Awake, OnEnable happen on build).
-		public static Runner Start(string scene, bool edit, TextWriter output)
+		public static Runner Start(string scene, bool edit, TextWriter output, string dataPath = null)
 		{
 			EngineLoop.Reset();
 			FreshStatics(typeof(Balls_Moving_SC).Assembly);
 			EngineLoop.EditMode = edit;
-			Application.dataPath = DataPath();
+			Application.dataPath = dataPath ?? DataPath();
 			Scenes.Build(scene, output);
 			return new Runner(output);
 		}

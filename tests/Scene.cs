@@ -13,9 +13,17 @@ namespace Tests
 		public readonly StringWriter Output = new StringWriter();
 		public readonly Runner Runner;
 
-		public Scene(string name, bool edit = false)
+		// The repository's Assets folder, whatever folder the tests run in.
+		public static readonly string Assets = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Here()), "..", "Assets"));
+
+		static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "")
 		{
-			Runner = Runner.Start(name, edit, Output);
+			return path;
+		}
+
+		public Scene(string name, bool edit = false, string dataPath = null)
+		{
+			Runner = Runner.Start(name, edit, Output, dataPath ?? Assets);
 		}
 
 		public Scene Do(params string[] commands)

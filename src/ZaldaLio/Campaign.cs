@@ -41,7 +41,8 @@ namespace ZaldaLio
             ID = id;
 
             // The file is a series of "**Header" lines, each followed by the values for that
-            // section. Empty lines are skipped.
+            // section. Empty lines are skipped, but for the text blocks, whose writer puts a blank
+            // line before the text.
             if (File.Exists(Dir.CAMPAIGNS + id + "/campaign.data"))
             {
                 System.IO.StreamReader file = new System.IO.StreamReader(Dir.CAMPAIGNS + ID + "/campaign.data");
@@ -59,7 +60,7 @@ namespace ZaldaLio
                         break;
                     }
 
-                    if (line.Count() > 0)
+                    if (line.Count() > 0 || fold == "PartyScript" || fold == "Description")
                     {
                         // Any line that contains "**" anywhere starts a new section, so a value
                         // containing "**" would be read as a header.

@@ -79,17 +79,19 @@ namespace Player
 		void Run(List<string> w)
 		{
 			string a1 = w.Count > 1 ? w[1] : "";
+			// Key names may hold a space ("left shift").
+			string keyName = string.Join(" ", w.Skip(1));
 			switch (w[0])
 			{
 				case "frames": Frames(int.Parse(a1)); break;
 				case "key":
-					Input.SetKey(Input.KeyFromName(a1), true);
+					Input.SetKey(Input.KeyFromName(keyName), true);
 					Frames(1);
-					Input.SetKey(Input.KeyFromName(a1), false);
+					Input.SetKey(Input.KeyFromName(keyName), false);
 					Frames(1);
 					break;
-				case "hold": Input.SetKey(Input.KeyFromName(a1), true); break;
-				case "release": Input.SetKey(Input.KeyFromName(a1), false); break;
+				case "hold": Input.SetKey(Input.KeyFromName(keyName), true); break;
+				case "release": Input.SetKey(Input.KeyFromName(keyName), false); break;
 				case "type":
 					Input.SetInputString(string.Join(" ", w.Skip(1)));
 					Frames(1);

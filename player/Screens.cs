@@ -77,14 +77,14 @@ namespace Player
 			return w.transform.parent == null ? null : w.transform.parent.GetComponent<UIInput>();
 		}
 
-		// A visible widget that shows the text.
+		// A visible widget that shows the text; of several, the one drawn on top (highest depth).
 		public static Rect Find(string text)
 		{
 			foreach (GUI.Drawn d in GUI.Items)
 				if (d.text == text) return d.rect;
 			GameObject panel = GameObject.Find("GUIPanel");
 			if (panel != null)
-				foreach (UIWidget w in Widgets(panel).Reverse())
+				foreach (UIWidget w in Widgets(panel).Reverse().OrderByDescending(w => w.depth))
 					if (w is UILabel l && l.text == text) return w.ScreenRect();
 			throw new ArgumentException("nothing visible shows \"" + text + "\"");
 		}

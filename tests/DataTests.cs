@@ -85,5 +85,27 @@ namespace Tests
 			Assert.Single(style.TerLayers);
 			Assert.Equal(written, File.ReadAllText(styleFile));
 		}
+
+		[Fact]
+		public void TerrainHeightsSavedAsPngReadBackTheSame()
+		{
+			Game.Start(dataPath: Game.CopyOfData());
+			GD.LoadAdventure("ADV767786");
+			GD.map = GD.adventure.maps[0];
+			ter.ChangeCurrentTerrain();
+			ter.PrepareArrays();
+			System.Random rnd = new System.Random(3);
+			float[,] heights = new float[ter.hmax, ter.hmax];
+			for (int x = 0; x < ter.hmax; x++)
+				for (int z = 0; z < ter.hmax; z++)
+					ter.CurTer.Height[x, z] = heights[x, z] = (float)(rnd.NextDouble() * 250 - 60);
+			ter.SaveHeightMapImage();
+			ter.PrepareArrays();
+			ter.LoadHeightMapFromImage();
+			// The image keeps hundredths: red the whole part of height + 60, green the hundredths.
+			for (int x = 0; x < ter.hmax; x++)
+				for (int z = 0; z < ter.hmax; z++)
+					Assert.InRange(heights[x, z] - ter.CurTer.Height[x, z], -0.0001f, 0.0101f);
+		}
 	}
 }

@@ -2,6 +2,7 @@
 // project's scripts), and the prefabs it loads by name. Missing art is a blank placeholder; the prefabs carry the
 // components and children the code looks up on them.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using ZaldaLio;
 
@@ -9,6 +10,8 @@ namespace Player
 {
 	public static class GameScene
 	{
+		const int GroundLayer = 8, MapIconLayer = 9;
+
 		static GameObject Prefab(string name, params System.Type[] components)
 		{
 			GameObject go = new GameObject(name);
@@ -65,13 +68,173 @@ namespace Player
 		// Prefabs of the world the code loads by name: blank objects with what the code looks up on them.
 		static void WorldPrefabs()
 		{
-			foreach (string name in new[] { "BaseTarget", "GPSelectionBall1", "GPSelectionBall2", "GPcube", "LineSquare", "Location", "MouseBall", "PartyChar", "TravelPointFastTravel", "TravelPointGame", "TravelPointSmall", "TreasureChest", "WaterPlane", "Vegcube", "MapQuad" })
+			foreach (string name in new[] { "BaseTarget", "GPSelectionBall1", "GPSelectionBall2", "Location", "MouseBall", "TravelPointFastTravel", "TravelPointGame", "TravelPointSmall", "TreasureChest", "WaterPlane", "Vegcube", "MapQuadEditor", "EmptyLinkIcon" })
 			{
 				string n = name;
 				Resources.Register(n, () => Prefab(n, typeof(MeshRenderer)));
 			}
+			// The map window's markers: party circles and their material, travel icons (picked by name on the map cam's ray).
+			foreach (string name in new[] { "BaseCircle", "BaseCircle2", "BaseCircle3", "BaseCircle4" })
+			{
+				string n = name;
+				Resources.Register(n, () => Prefab(n, typeof(MeshRenderer)));
+			}
+			foreach (string name in new[] { "FastTravelIcon", "ToInteriorIcon" })
+			{
+				string n = name;
+				Resources.Register(n, () => { GameObject go = Prefab(n, typeof(MeshRenderer), typeof(BoxCollider)); go.layer = MapIconLayer; return go; });
+			}
+			Resources.Register("BaseCircleMat", () => new Material(Shader.Find("Unlit/Color")) { name = "BaseCircleMat" });
+			// The map window's quad of one map, with its fog quad as first child.
+			Resources.Register("MapQuad", () =>
+			{
+				GameObject go = Prefab("MapQuad", typeof(MeshRenderer));
+				Prefab("Fog", typeof(MeshRenderer)).transform.SetParent(go.transform);
+				return go;
+			});
+			// The icons over a script's object: a quest's giver (QM) and success (EM) marks, the default IconName of quest scripts.
+			foreach (string name in new[] { "QM", "EM" })
+			{
+				string n = name;
+				Resources.Register(n, () => Prefab(n, typeof(MeshRenderer)));
+			}
+			// The humanoid model of party members (and of creatures whose parts model names it): a scene's
+			// characters are copies of it, played with its Animation, scaled by its ModelSpecials.
+			Resources.Register("PartyChar", () => Prefab("PartyChar", typeof(MeshRenderer), typeof(Animation), typeof(ModelSpecials)));
+			Resources.Register("LineSquare", () => Prefab("LineSquare", typeof(LineRenderer)));
+			// A generation point's cube, coloured with its child.
+			Resources.Register("GPcube", () =>
+			{
+				GameObject go = Prefab("GPcube", typeof(MeshRenderer));
+				Prefab("Top", typeof(MeshRenderer)).transform.SetParent(go.transform);
+				return go;
+			});
+			// The editor's rock style (its mesh made from its seed) and the tree models by size (Tree.GetModel), with the
+			// capsule the path map measures.
+			Resources.Register("BasicRock", () => Prefab("BasicRock", typeof(MeshFilter), typeof(MeshRenderer), typeof(Procedural.ProcRock)));
+			foreach (string model in new[] { "Bush", "Spruce", "SmallTree", "AverageTree", "BigTree" })
+				for (int i = 1; i <= 6; i++)
+				{
+					string n = model + i;
+					Resources.Register(n, () => Prefab(n, typeof(MeshRenderer), typeof(CapsuleCollider)));
+				}
+			// The weather's particles, under the camera point: one system for rain, three for a storm (rain, clouds, drops).
+			Resources.Register("Rain Basic", () => { GameObject go = Prefab("Rain Basic"); Child(go, "Rain", true, typeof(ParticleSystem)); return go; });
+			Resources.Register("Storm1", () =>
+			{
+				GameObject go = Prefab("Storm1");
+				foreach (string n in new[] { "Rain", "Clouds", "Drops" }) Child(go, n, true, typeof(ParticleSystem));
+				return go;
+			});
 			Resources.Register("Torchlight", () => Prefab("Torchlight", typeof(Light)));
-			Resources.Register("WeaponParticles", () => Prefab("WeaponParticles", typeof(ParticleSystem), typeof(WeaponParticles)));
+			// The blood a blow spills (Damage.DamageParticles sets its emission).
+			Resources.Register("HitBlood", () => Prefab("HitBlood", typeof(ParticleSystem)));
+			// What shots and spells fly and burst as: the weapons' and abilities' projectiles, those of each damage type
+			// and their impacts.
+			foreach (string name in new[] { "Arrow", "ArcaneProj", "Magicball" }.Concat(new[] { "Arcane", "Fire", "Frost", "Lightning", "Poison", "Water", "Light", "Shadow" }
+				.SelectMany(t => new[] { t + "ProjectileTiny", t + "ImpactTiny" })))
+			{
+				string n = name;
+				Resources.Register(n, () => Prefab(n));
+			}
+			// The marker over an attacked foe and the trail of a melee weapon.
+			Resources.Register("TargetArrow", () => Prefab("TargetArrow", typeof(MeshRenderer)));
+			Resources.Register("WeaponTrail", () => Prefab("WeaponTrail"));
+			// The particles a weapon's WeaponParticles puts under its mesh: one child system per damage type.
+			Resources.Register("WeaponParticles", () =>
+			{
+				GameObject go = Prefab("WeaponParticles");
+				foreach (string type in stat.DamageName) Child(go, type, true, typeof(ParticleSystem));
+				return go;
+			});
+		}
+
+		static GameObject Child(GameObject parent, string name, bool active, params System.Type[] components)
+		{
+			GameObject go = Prefab(name, components);
+			go.transform.SetParent(parent.transform);
+			go.SetActive(active);
+			return go;
+		}
+
+		// A unit prefab of GlobalUnitLists: registered by name so it is built as an asset, as Unity's prefabs are.
+		static GameObject Unit(string name, System.Func<GameObject> build)
+		{
+			Resources.Register(name, () => build());
+			return (GameObject)Resources.Load(name);
+		}
+
+		// The objects the editor places on maps (GlobalUnitLists): blank placeholders carrying the project's components.
+		static List<GameObject> MapUnits()
+		{
+			return new List<GameObject>
+			{
+				Unit("Lever", () =>
+				{
+					GameObject go = Prefab("Lever", typeof(Activator), typeof(DistanceActivator));
+					Activator a = go.GetComponent<Activator>();
+					a.On = Child(go, "On", false, typeof(MeshRenderer));
+					a.Off = Child(go, "Off", true, typeof(MeshRenderer));
+					return go;
+				}),
+				Unit("SpikeTrap", () =>
+				{
+					GameObject go = Prefab("SpikeTrap", typeof(Trap));
+					Trap t = go.GetComponent<Trap>();
+					t.GOtoActivate = Child(go, "Spikes", false, typeof(MeshRenderer));
+					t.Distance = 3;
+					t.Difficulty = 100;
+					return go;
+				}),
+				Unit("FirePit", () => Prefab("FirePit", typeof(DamageArea))),
+				Unit("FallingRocks", () => Prefab("FallingRocks", typeof(DamageFallingObjects))),
+				Unit("Waterfall", () =>
+				{
+					GameObject go = Prefab("Waterfall", typeof(SoundPlayer));
+					go.GetComponent<SoundPlayer>().SoundName = "WaterfallLoop";
+					return go;
+				}),
+				Unit("StoneWall", () =>
+				{
+					GameObject go = Prefab("StoneWall", typeof(MeshRenderer), typeof(BoxCollider), typeof(SightBlocker));
+					go.GetComponent<BoxCollider>().size = new Vector3(12f, 4f, 1f);
+					return go;
+				}),
+				Unit("Pillar", () =>
+				{
+					GameObject go = Prefab("Pillar", typeof(MeshRenderer), typeof(BoxCollider), typeof(TransparentBlockSight));
+					go.GetComponent<TransparentBlockSight>().Distance = 6;
+					return go;
+				}),
+				Unit("StormCloud", () =>
+				{
+					GameObject go = Prefab("StormCloud", typeof(LightningCreator));
+					Child(go, "Bolt", true, typeof(Lightning));
+					return go;
+				}),
+				Unit("MagicSword", () =>
+				{
+					GameObject go = Prefab("MagicSword", typeof(WeaponParticles));
+					WeaponParticles w = go.GetComponent<WeaponParticles>();
+					w.meshGO = Child(go, "Blade", true, typeof(MeshRenderer));
+					w.particlesGOs = new List<GameObject>();
+					return go;
+				}),
+				Unit("Smoke", () =>
+				{
+					// DestroyTimer is internal to the game: added by its type name, its DestroyTime set as the inspector does.
+					System.Type timer = typeof(Activator).Assembly.GetType("ZaldaLio.DestroyTimer");
+					GameObject go = Prefab("Smoke", typeof(ParticleSystem), timer);
+					timer.GetField("DestroyTime").SetValue(go.GetComponent(timer), 1f);
+					return go;
+				}),
+				Unit("Statue", () =>
+				{
+					GameObject go = Prefab("Statue", typeof(ActivateParts), typeof(ModelSpecials));
+					Child(go, "Body", true, typeof(MeshRenderer));
+					return go;
+				}),
+			};
 		}
 
 		static List<Color> Palette(params float[] rgb)
@@ -121,12 +284,13 @@ namespace Player
 				List("Armors", "MageRobe", "LeatherJerkin", "ChainMail", "ScaleMail"),
 				List("Goods", "HealthPotion", "EnergyPotion", "LifeOrb", "Ring")
 			};
-			gp.groundmask = 1;
-			gp.walkonmask = 1;
+			// Mouse picking: the ground (the terrain) on its layer; the map window's icons on theirs.
+			gp.groundmask = 1 << GroundLayer;
+			gp.walkonmask = 1 << GroundLayer;
 			gp.objmask = 1;
-			gp.sightmask = 1;
+			gp.sightmask = 1 << MapIconLayer;
 			gp.sight2dmask = 1 << 1;
-			gp.MapTerrain = new GameObject("MapTerrain");
+			gp.MapTerrain = new GameObject("MapTerrain") { layer = GroundLayer };
 			gp.MapTerrain.AddComponent<Terrain>();
 			gp.InteriorBase = new GameObject("InteriorBase");
 			gp.InteriorBaseBlack = new GameObject("InteriorBaseBlack");
@@ -137,7 +301,11 @@ namespace Player
 			gp.CharTexCam = Cam("CharTexCam");
 			gp.MapCam = Cam("MapCam");
 			gp.MapCam.AddComponent<CameraRenderToPng>().sz = 1024;
+			// The map window's camera looks down on the map quads into the 1024-pixel texture the window shows.
 			gp.GlobalMapCamGO = Cam("GlobalMapCam");
+			gp.GlobalMapCamGO.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+			gp.GlobalMapCamGO.GetComponent<Camera>().orthographic = true;
+			gp.GlobalMapCamGO.GetComponent<Camera>().targetTexture = new RenderTexture(1024, 1024, 24);
 			gp.CharPictureCam = Cam("CharPictureCam");
 			gp.PartyCreationCam = Cam("PartyCreationCam");
 			gp.PartyCreationCam.GetComponent<Camera>().orthographic = true;
@@ -146,6 +314,11 @@ namespace Player
 			gp.TerrainDemo = Prefab("TerrainDemo", typeof(MeshRenderer));
 			gp.VegDemo = Prefab("VegDemo", typeof(MeshRenderer));
 			gp.VegDemo2 = Prefab("VegDemo2", typeof(MeshRenderer));
+			// The circles under the actor or place the mouse points at, and their crossed forms.
+			gp.BaseCircleGO = Prefab("BaseCircle", typeof(MeshRenderer));
+			gp.BaseCircleXGO = Prefab("BaseCircleX", typeof(MeshRenderer));
+			gp.MagicCircleGO = Prefab("MagicCircle", typeof(MeshRenderer));
+			gp.MagicCircleXGO = Prefab("MagicCircleX", typeof(MeshRenderer));
 			gp.PartyCamRotatorY = new GameObject("PartyCamRotatorY");
 			gp.PartyCamRotatorX = new GameObject("PartyCamRotatorX");
 			gp.ParticlesEditCam = Cam("ParticlesEditCam");
@@ -154,7 +327,7 @@ namespace Player
 			gp.ParticlesPos = new GameObject("ParticlesPos");
 			GlobalUnitLists units = holder.AddComponent<GlobalUnitLists>();
 			UnitNamesList unitList = ScriptableObject.CreateInstance<UnitNamesList>();
-			unitList.listGO = new List<GameObject>();
+			unitList.listGO = MapUnits();
 			units.lists = new List<UnitNamesList> { unitList };
 
 			GameObject main = Cam("MainCamera");

@@ -174,10 +174,10 @@ namespace ZaldaLio
                         }
                     }
                 }
-                if (Kill)
+                if (Kill || KillCreature)
                 {
                     // Only one ID is completed per call; other matches stay pending for later
-                    // calls.
+                    // calls. KillCreature IDs are creature IDs, which the kill list holds too.
                     foreach (string aID in party.KillsForAchievementsCheckList)
                     {
                         if (IDstoCheckInMap.Contains(aID)) { aDone = aID; }

@@ -533,8 +533,9 @@ namespace ZaldaLio
 		}
 
 		/// <summary>
-		/// One pass over the effects: each applies (EffectType.ApplyEffect and the effects it does
-		/// not handle, below) and counts its time down; what they change in the stats is kept.
+		/// One pass over the effects: each counts its time down and, unless its time is out,
+		/// applies (EffectType.ApplyEffect and the effects it does not handle, below); what they
+		/// change in the stats is kept.
 		/// </summary>
 		void UpdateEffects()
 		{
@@ -551,10 +552,14 @@ namespace ZaldaLio
 					RemoveEffect(e, true);
 					continue;
 				}
+				e.timer -= time.AppSpeed1000;
+				if (e.timer <= 0 || (e.Name == "FastHeal" && e.power <= 0.5f))
+				{
+					RemoveEffect(e, true);
+					continue;
+				}
 				EffectType.ApplyEffect(this, e);
 				ApplyOtherEffect(e);
-				e.timer -= time.AppSpeed1000;
-				if (e.timer <= 0 || (e.Name == "FastHeal" && e.power <= 0.5f)) RemoveEffect(e, true);
 			}
 			float[] after = Mods();
 			effDelta = new float[after.Length];
@@ -739,6 +744,8 @@ namespace ZaldaLio
 						if (Enemy && !party.KillsForAchievementsCheckList.Contains(c.ID)) party.KillsForAchievementsCheckList.Add(c.ID);
 					}
 				}
+				// Any enemy killed counts by its creature too (KillCreature achievements).
+				if (Enemy && cre != null && !party.KillsForAchievementsCheckList.Contains(cre.ID)) party.KillsForAchievementsCheckList.Add(cre.ID);
 			}
 		}
 

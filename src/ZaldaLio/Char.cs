@@ -46,11 +46,12 @@ namespace ZaldaLio
                     break;
                 }
 
-                if (line.Count() > 0)
+                // Blank lines are skipped, but for the one Save writes before a text block: it starts it.
+                if (line.Count() > 0 || fold == "CombatText" || fold == "TalkText")
                 {
                     // Only a '*' at the start of a line marks a header, and Replace removes every
                     // '*' in that line.
-                    if (line[0] == '*')
+                    if (line.Count() > 0 && line[0] == '*')
                     {
                         fold = line.Replace("*", string.Empty);
                     }

@@ -48,7 +48,10 @@ namespace ZaldaLio
         public string wclass = string.Empty;
         public string Sounds = string.Empty;
         public string Armor = string.Empty;
-        public EquipList Treasure = null;
+        /// <summary>
+        /// Not serialized either: an asset, which Deepcopy cannot copy even when unset.
+        /// </summary>
+        [NonSerialized()] public EquipList Treasure = null;
         public int LevelXP;
         public string Drop = string.Empty;
         public List<string> Spells = new List<string>(); //List of spelltypes availiable to creature

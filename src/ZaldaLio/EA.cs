@@ -426,13 +426,12 @@ namespace ZaldaLio
 		
 			if(!input.alt)
 			{
-				// A plain click with no current location creates one of size 1; holding the button
-				// then sets its radius to the cursor distance.
+				// A plain click with no current location creates one of size 1 (the constructor adds
+				// it to the adventure); holding the button then sets its radius to the cursor distance.
 				if(CurLoc == null && input.mc1)
 				{
 					CurLoc = new Location(input.v2, GD.map);
 					CurLoc.size = 1;
-					GD.adventure.Locations.Add(CurLoc);
 				}
 				
 				if(CurLoc != null && input.mb1)

@@ -23,6 +23,8 @@ namespace ZaldaLio
 			MinimapWin.MakeVisible(false);
 			
 			guied.init();
+			EA.init();
+			ED.init();
 			
 			gui.Update();
 			
@@ -142,6 +144,11 @@ namespace ZaldaLio
 						GD.ContinueAdventure = false;
 						party.ContinueAdventure();
 					}
+					// A scene asked for (scn.StartScene) starts once black.
+					if(scn.SceneStartFade && !scn.Playing)
+					{
+						scn.InitScene();
+					}
 				}
 				else if(!GD.FadeToBlack && gui.FadePanel.GetAlpha() <= 0f)
 					GD.Fading = false;
@@ -238,6 +245,10 @@ namespace ZaldaLio
 				MainWin.MakeVisible(false);
 				gui.BackWinsVisible(false);
 				
+				// The editor: its windows follow the mode, the mouse points at the ground, the map takes the input.
+				guied.ShowModeWindows();
+				input.MouseRay();
+				EA.MakeEditorActions_FromInput();
 				guied.CheckMouseClickAll();
 			
 			}

@@ -44,12 +44,13 @@ public class MapLoader : MonoBehaviour {
         if (GD.GameMode == 1)
         {
             // A zero travelpos means no destination. Otherwise each character goes to an
-            // accessible spot within 2 of it.
+            // accessible spot within 2 of it, and the destination is used up.
             if (GD.travelpos != new Vector2())
             {
 				foreach (Actor a in party.chars)
 				a.pos=mt.FindAccessibleV2(GD.travelpos,2.0f);
                 party.StopMoves();
+                GD.travelpos = new Vector2();
             }
             GD.map.PlaceEncounters();
             time.Unpause();

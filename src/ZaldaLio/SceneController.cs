@@ -282,6 +282,8 @@ public static class scn
             ShowAllActive();
 
             Playing = false;
+            // The script that started the scene (#scene) goes on once the fade is over.
+            Script.NextLine = true;
         }
 
 
@@ -382,13 +384,13 @@ public static class scn
             }
             // Delete all Scene Characters and Mapobjects
             if (CurScene != null) { foreach (Character c in CurScene.Characters) { HideCharacter(c); } }
+            DeleteSceneCharacters();
 
             CurScene = null;
             CurStep = null;
             SelChar = null;
 
             GD.SceneMode = false;
-            DeleteSceneCharacters();
         }
 
         // ##############################################

@@ -21,7 +21,7 @@ namespace ZaldaLio
 		public static bool Paused = false;
 		public static bool CutScene = false;
 
-		public static bool NextLine = false;
+		public static bool NextLine = true; // Ready for the next line: true at rest, so the first script to start reads its first line.
 		public static bool Finished = false;
 
 		public static bool CondFailed=false; // Has an action condition failed, skipping any following action ligne.
@@ -1071,6 +1071,7 @@ namespace ZaldaLio
 				
 				Paused = false;
 				ActiveScript = null;
+				CondFailed = false; // A condition that failed at the end holds back no line of the next script.
 			}else{
 				
 				party.MakeTravelPointsList();

@@ -116,8 +116,8 @@ namespace ZaldaLio
 
                     
 
-                    // Slot indices are 1-based: window slot i maps to SlotSpell[i + 1], while
-                    // AutoSpell stays 0-based and uses i directly.
+                    // Slot indices are 1-based: window slot i maps to SlotSpell[i + 1] (and
+                    // AutoSpell[i + 1]).
                     if (p.SlotSpell[i + 1] != null) // check if there is a spell or not
                     {
                         SpellButton[j, i].SpellButton(p.SlotSpell[i + 1],true);
@@ -232,7 +232,7 @@ namespace ZaldaLio
                                     a.pc.SlotSpell[i + 1] = party.dragspell;
                                     // Slotting a new spell resets that slot's AutoSpell entry to
                                     // 0.
-                                    a.pc.AutoSpell[i] = 0;
+                                    a.pc.AutoSpell[i + 1] = 0;
 
                                     Portraits.UpdateAutoSpells();
                                     party.dragspell = null;
@@ -249,7 +249,7 @@ namespace ZaldaLio
                                 if (party.InCombat()) { gui.Help("CANNOT change in combat", col.orange, 20, false); return; }
 
                                 a.pc.SlotSpell[i + 1] = party.dragspell;
-                                a.pc.AutoSpell[i] = 0;
+                                a.pc.AutoSpell[i + 1] = 0;
 
                                 Portraits.UpdateAutoSpells();
                                 party.dragspell = null;
@@ -266,7 +266,7 @@ namespace ZaldaLio
                                 party.dragbuyspell = null;
                                 
                                 a.pc.SlotSpell[i+1] = party.dragbuyspell;
-                                a.pc.AutoSpell[i] = 0;
+                                a.pc.AutoSpell[i + 1] = 0;
 
                                 SpellTeacherWin.Update();
                                 ItemsBarWin.Update();
@@ -284,7 +284,7 @@ namespace ZaldaLio
                                 a.pc.Spells.Add(party.dragbuyspell);
                                 ItemsBarWin.Update();
                                 a.pc.SlotSpell[i+1] = party.dragbuyspell;
-                                a.pc.AutoSpell[i] = 0;
+                                a.pc.AutoSpell[i + 1] = 0;
                                 
                                 Portraits.UpdateAutoSpells();
                                 party.dragbuyspell = null;
@@ -680,6 +680,9 @@ namespace ZaldaLio
             MakeVisible(false);
             SpellsWin.MakeVisible(false);
             HelpWin.MakeVisible2(false);
+            // Closing lets the script that opened the shop (#spellteacher) carry on, as a merchant's does.
+            if (Script.Paused)
+                Script.NextLine = true;
             party.Save(string.Empty);
             Update();
         }

@@ -64,9 +64,12 @@ namespace ZaldaLio
 
         // party : adventure and campaign
 
+        /// <summary>
+        /// Adds the adventure's vars the party does not hold yet; those loaded from its save keep
+        /// their values (party.ResetLists empties the list for a new party).
+        /// </summary>
         public static void CopyAdventureList()
         {
-            party.AdventureVars.Clear();
             foreach (Var v in GD.adventure.VarList)
             {
                 if (GetPartyAdventureVar(v.name)==null) party.AdventureVars.Add(new Var(null, v.name, v.value));

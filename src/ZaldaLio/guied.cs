@@ -105,6 +105,43 @@ namespace ZaldaLio
 		}
 
 		/// <summary>
+		/// Each editor frame: the modes and maps panels, and the panels of the current mode EA.m
+		/// (a close button sets EA.m to -1). Scripts and quests hide while picking on the map; the
+		/// scenes' right panel takes the maps panel's corner.
+		/// </summary>
+		public static void ShowModeWindows()
+		{
+			ModesWin.MakeVisible(true);
+			MapsWin.MakeVisible(EA.m != EA.xSCENE);
+			GenPtsWin.MakeVisible(EA.m == EA.xGENPTS);
+			TerrainWin.MakeVisible(EA.m == EA.xTER);
+			RocksWin.MakeVisible(EA.m == EA.xROCK);
+			TreesWin.MakeVisible(EA.m == EA.xTREE);
+			WaterWin.MakeVisible(EA.m == EA.xWATER);
+			UnitsWin.MakeVisible(EA.m == EA.xUNIT);
+			PaintablesWin.MakeVisible(EA.m == EA.xPAINTABLE);
+			InteriorsWin.MakeVisible(EA.m == EA.xINTER);
+			CreaturesWin.MakeVisible(EA.m == EA.xCREA);
+			CreatureAppearanceWin.MakeVisible(EA.m == EA.xCREA && !CreaturesWin.stats);
+			CreatureStatsWin.MakeVisible(EA.m == EA.xCREA && CreaturesWin.stats);
+			BandsWin.MakeVisible(EA.m == EA.xBAND);
+			BandModelWin.MakeVisible(EA.m == EA.xMODBAND);
+			CharsWin.MakeVisible(EA.m == EA.xCHAR || EA.m == EA.xBAND || EA.m == EA.xMODBAND);
+			EncounterGroupsWin.MakeVisible(EA.m == EA.xENCOUNTERGRP);
+			EncountersWin.MakeVisible(EA.m == EA.xENCOUNTERS);
+			TreasureEditWin.MakeVisible(EA.m == EA.xTREA);
+			TravelPointsWin.MakeVisible(EA.m == EA.xTRAV);
+			ScriptsWin.MakeVisible(EA.m == EA.xSCRIPT && EA.ScriptPick != 1);
+			QuestsWin.MakeVisible(EA.m == EA.xQUEST && EA.QuestPick != 1);
+			AchievementsWin.MakeVisible(EA.m == EA.xACHIEV);
+			ScenesWin.MakeVisible(EA.m == EA.xSCENE);
+			CreaturesListsWin.MakeVisible(EA.m == EA.xCRELIST);
+			TerrainStylesWin.MakeVisible(EA.m == EA.xTSTYL);
+			SpellsCreationWin.MakeVisible(EA.m == EA.xPOWERS);
+			ParticlesWin.MakeVisible(EA.m == EA.xPARTICLES);
+		}
+
+		/// <summary>
 		/// Called for every panel. Each panel returns at once when it is hidden, so only open
 		/// panels react to the click.
 		/// </summary>

@@ -69,7 +69,7 @@ namespace ZaldaLio
         public static Vector2 campos;
         public static bool DelayAchievements = false;
         public static int AdjustLevel=0;
-        public static int CombatMovement = 1;
+        public static int CombatMovement = 0;
 
         public static equip[] inventory = new equip[101];
         public static equip[] items = new equip[21];
@@ -220,6 +220,7 @@ namespace ZaldaLio
 
             TunredOnList.Clear();
             DisabledList.Clear();
+            AdventureVars.Clear();
         }
 
         static public void PartyfromCampaignScript() //F5 reset party with pregenerated team
@@ -755,9 +756,10 @@ namespace ZaldaLio
                     if (stage == "AchievementsID") { if (!AchievementIDsDone.Contains(line)) AchievementIDsDone.Add(line); }
                     if (stage == "AchievementsNames") { if (!AchievementsNames.Contains(line)) AchievementsNames.Add(line); }
 
-                    // Each Vars line holds a name at word 1 and an integer at word 2, the reverse
-                    // of what Var.PartyWrite produced.
-                    if (stage == "Vars") { Var.Set(sr.Word(line, 1),mt.GetInt( sr.Word(line, 2))); }
+                    // Each Vars line holds a name at word 1 and an integer at word 2, as
+                    // Var.PartyWrite wrote it; the adventure's vars are made here (Var.Set needs
+                    // them made), and Var.CopyAdventureList keeps these values at the start of play.
+                    if (stage == "Vars") { AdventureVars.Add(new Var(null, sr.Word(line, 1), mt.GetInt(sr.Word(line, 2)))); }
                   
                     if (stage == "QuestsList") { if (!QuestsList.Contains(line)) QuestsList.Add(line);  }
                     if (stage == "QuestsCompletedList") { if (!QuestsCompletedList.Contains(line)) QuestsCompletedList.Add(line);  }
@@ -1051,8 +1053,9 @@ namespace ZaldaLio
              
             }
 
-            // Achievements are held back until after the fight.
-            DelayAchievements = true;
+            // Achievements are held back until the killed bands' XP and rewards are given after the
+            // fight (GameProgram's staged timer, which only runs when a band was killed).
+            DelayAchievements = CD.KilledBandsForReward.size > 0;
         }
 
         static public void UpdateCharWins()

@@ -1,5 +1,6 @@
-// Stand-in for Unity's 3D physics (headless engine replacement): gravity for rigidbodies and the contact messages
-// OnCollisionEnter and OnTriggerEnter when collider bounds start to overlap and one side moves.
+// Stand-in for Unity's 3D physics (headless engine replacement): gravity for rigidbodies, the contact messages
+// OnCollisionEnter and OnTriggerEnter when collider bounds start to overlap and one side moves, and ray casts
+// against the ground and collider boxes.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,12 +14,46 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			touching.Clear();
+			GroundRay.Height = null;
+			GroundRay.Owner = null;
 		}
 
-		// Mouse picking: the ray meets the ground (terrain height hook or the plane y = 0); the mask is not applied.
+		// Mouse picking: the ray meets the ground (terrain height hook or the plane y = 0, whatever the mask) and the
+		// boxes of the colliders on the mask's layers; the nearest hit wins.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
-			return GroundRay.Cast(ray, out hitInfo, maxDistance);
+			bool hit = GroundRay.Cast(ray, out hitInfo, maxDistance);
+			foreach (Collider c in Colliders())
+			{
+				float t;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0 || !Enters(ray, c.bounds, out t) || t > maxDistance || hit && t >= hitInfo.distance) continue;
+				hitInfo = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = c };
+				hit = true;
+			}
+			return hit;
+		}
+
+		// Where the ray enters the box (slab test), at t >= 0 along it.
+		static bool Enters(Ray ray, Bounds b, out float t)
+		{
+			float lo = 0f, hi = float.MaxValue;
+			t = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = ray.origin[i], d = ray.direction[i], min = b.min[i], max = b.max[i];
+				if (Mathf.Abs(d) < 1e-8f)
+				{
+					if (o < min || o > max) return false;
+					continue;
+				}
+				float t1 = (min - o) / d, t2 = (max - o) / d;
+				if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
+				lo = Mathf.Max(lo, t1);
+				hi = Mathf.Min(hi, t2);
+				if (lo > hi) return false;
+			}
+			t = lo;
+			return true;
 		}
 
 		// No scene geometry headless: nothing is hit.
@@ -27,13 +62,17 @@ namespace UnityEngine
 			return false;
 		}
 
-		static List<Collider> Colliders()
+		// The active colliders of the scene, and in the same pass its active rigidbodies when asked.
+		static List<Collider> Colliders(List<Rigidbody> bodies = null)
 		{
 			List<Collider> all = new List<Collider>();
 			foreach (GameObject go in EngineLoop.Scene)
-				if (go.activeInHierarchy)
-					foreach (Collider c in go.GetComponents<Collider>())
-						if (c.enabled) all.Add(c);
+				foreach (Component c in go.components)
+				{
+					if (c.destroyed) continue;
+					if (c is Collider col && col.enabled && go.activeInHierarchy) all.Add(col);
+					else if (bodies != null && c is Rigidbody body && go.activeInHierarchy) bodies.Add(body);
+				}
 			return all;
 		}
 
@@ -63,26 +102,36 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.deltaTime;
-			foreach (GameObject go in EngineLoop.Scene)
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			List<Collider> all = Colliders(bodies);
+			foreach (Rigidbody body in bodies)
 			{
-				Rigidbody body = go.GetComponent<Rigidbody>();
-				if (body == null || body.isKinematic || !go.activeInHierarchy) continue;
+				if (body.isKinematic) continue;
+				GameObject go = body.gameObject;
 				if (body.useGravity) body.velocity += gravity * dt;
 				go.transform.position += body.velocity * dt;
 				Collider own = go.GetComponent<Collider>();
 				if (own != null && !own.isTrigger && body.velocity.y <= 0f && StandOnGround(own)) body.velocity = Vector3.zero;
 			}
-			List<Collider> all = Colliders();
+			// As in Unity, contacts need a moving side (a rigidbody or a character controller): pairs of still
+			// colliders are not tested at all.
+			bool[] moves = new bool[all.Count];
+			Bounds[] bounds = new Bounds[all.Count];
+			for (int i = 0; i < all.Count; i++)
+			{
+				moves[i] = Moves(all[i]);
+				bounds[i] = all[i].bounds;
+			}
 			HashSet<long> now = new HashSet<long>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
+					if (!moves[i] && !moves[j]) continue;
 					Collider a = all[i], b = all[j];
-					if (a.gameObject == b.gameObject || !Overlap(a.bounds, b.bounds)) continue;
+					if (a.gameObject == b.gameObject || !Overlap(bounds[i], bounds[j])) continue;
 					long key = PairKey(a, b);
 					now.Add(key);
-					// As in Unity, contacts need a moving side: a rigidbody or a character controller.
-					if (touching.Contains(key) || !Moves(a) && !Moves(b)) continue;
+					if (touching.Contains(key)) continue;
 					if (a.isTrigger || b.isTrigger)
 					{
 						EngineLoop.SendToObject(a.gameObject, "OnTriggerEnter", b);

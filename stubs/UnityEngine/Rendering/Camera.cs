@@ -1,5 +1,5 @@
-// Stand-in for Unity's Camera and Gizmos (headless engine replacement): nothing is rendered; the camera projects
-// points as a pinhole or orthographic camera of its transform.
+// Stand-in for Unity's Camera, RenderTexture and Gizmos (headless engine replacement): nothing is rendered; the
+// camera projects points as a pinhole or orthographic camera of its transform, onto the screen or its target texture.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -9,6 +9,18 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
+		// The texture the camera draws into (set in the scene); its pixels replace the screen's for projections.
+		public RenderTexture targetTexture;
+
+		float PixelWidth
+		{
+			get { return targetTexture != null ? targetTexture.width : Screen.width; }
+		}
+
+		float PixelHeight
+		{
+			get { return targetTexture != null ? targetTexture.height : Screen.height; }
+		}
 
 		// Nothing is drawn: the target keeps its pixels; the camera's scripts get OnPostRender as after a render.
 		public void Render()
@@ -18,7 +30,7 @@ namespace UnityEngine
 
 		public float aspect
 		{
-			get { return (float)Screen.width / Screen.height; }
+			get { return PixelWidth / PixelHeight; }
 		}
 
 		public static Camera main
@@ -47,7 +59,7 @@ namespace UnityEngine
 		// A ray from the near plane through the screen point (pixels, origin bottom left).
 		public Ray ScreenPointToRay(Vector3 pos)
 		{
-			float x = pos.x / Screen.width * 2f - 1f, y = pos.y / Screen.height * 2f - 1f;
+			float x = pos.x / PixelWidth * 2f - 1f, y = pos.y / PixelHeight * 2f - 1f;
 			Quaternion r = transform.rotation;
 			if (orthographic)
 				return new Ray(transform.position + r * new Vector3(x * orthographicSize * aspect, y * orthographicSize, nearClipPlane), r * Vector3.forward);
@@ -59,7 +71,18 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+			return new Vector3(v.x * PixelWidth, v.y * PixelHeight, v.z);
+		}
+	}
+
+	public class RenderTexture : Texture
+	{
+		public int width, height;
+
+		public RenderTexture(int width, int height, int depth)
+		{
+			this.width = width;
+			this.height = height;
 		}
 	}
 

@@ -26,6 +26,7 @@ namespace Player
 		{
 			EngineLoop.Reset();
 			FreshStatics(typeof(Balls_Moving_SC).Assembly);
+			FreshStatics(typeof(UIInput).Assembly);
 			EngineLoop.EditMode = edit;
 			Application.dataPath = dataPath ?? DataPath();
 			Scenes.Build(scene, output);

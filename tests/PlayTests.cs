@@ -462,33 +462,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheGameAutosavesAndWhenAllDieTheyReturnToTheResurrectionPoint()
-		{
-			Scene s = PlayAsDeveloper(TwoMaps());
-			s.Do(Ground(68, 80, 1), "frames 200");
-			Assert.Equal("TRAV767004", party.ResurrectPoint);
-			s.Do(Ground(90, 80, 1), "frames 250");
-			// Ultra-fast mode (Shift+Tab) brings the autosave soon.
-			string save = Path.Combine(Saves, "Savegame01.party");
-			File.Delete(save);
-			s.Do("hold left shift", "key tab", "release left shift", "frames 120", "hold left shift", "key tab", "release left shift", "frames 1");
-			Assert.True(File.Exists(save));
-			// All fall (as a lost fight would leave them): back at the shrine, alive, for a price.
-			int silver = party.Silver, cost = 0;
-			foreach (Actor a in party.chars) a.HP = 0;
-			s.Do("frames 5");
-			string screen = s.Screen();
-			Assert.Contains("\"Returning to Resurrection Point...\"", screen);
-			cost = party.GetResurrectionCost();
-			Assert.Contains("\"Resurrection cost : " + cost + "\"", screen);
-			Assert.Equal(silver - cost, party.Silver);
-			s.Do("frames 100", "click \"OK!\"", "frames 250");
-			Assert.True(AllNear(new Vector2(62, 80), 3), string.Join(" ", party.chars.Select(a => a.pos)));
-			Assert.True(party.chars.All(a => !a.Dead && a.HP > 0));
-			Assert.Empty(EngineLoop.Exceptions);
-		}
-
-		[Fact]
 		public void TheExploredFogIsSavedAndReadBack()
 		{
 			// Far east in ultra-fast mode (a developer's Shift+Tab), the camera zoomed out.

@@ -109,6 +109,12 @@ namespace Player
 				Prefab("Top", typeof(MeshRenderer)).transform.SetParent(go.transform);
 				return go;
 			});
+			// The ground textures the map parameters' terrain styles name (blank).
+			foreach (string name in new[] { "JungleGround", "TundraGround", "DesertGround" })
+			{
+				string n = name;
+				Resources.Register(n, () => new Texture2D(2, 2) { name = n });
+			}
 			// The editor's rock style (its mesh made from its seed) and the tree models by size (Tree.GetModel), with the
 			// capsule the path map measures.
 			Resources.Register("BasicRock", () => Prefab("BasicRock", typeof(MeshFilter), typeof(MeshRenderer), typeof(Procedural.ProcRock)));

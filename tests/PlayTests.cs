@@ -9,8 +9,9 @@ namespace Tests
 {
 	public class PlayTests
 	{
-		// A party of five archetypes, written through the game's own code, then "Start game" clicked and the tutorial hints turned off.
-		static Scene Play(string dataPath = null, bool fresh = true)
+		// A party of five archetypes, written through the game's own code, then "Start game" clicked and the tutorial hints
+		// turned off.
+		internal static Scene Play(string dataPath = null, bool fresh = true)
 		{
 			Scene s = Game.Start(fresh, dataPath);
 			party.ResetParty(5);
@@ -18,12 +19,13 @@ namespace Tests
 			party.SaveName = "Savegame01";
 			GD.PartyCreated = true;
 			s.Do("frames 2", "click \"Start game\"", "frames 200");
-			s.Do("click \"Deactivate tutorials\"", "frames 2", "click \"Deactivate tutorials\"", "frames 2");
+			// Z: the camera far, as for exploring, so the places clicked are on the screen and clear of the windows.
+			s.Do("click \"Deactivate tutorials\"", "frames 2", "click \"Deactivate tutorials\"", "frames 2", "key z");
 			return s;
 		}
 
 		// A copy of the data whose first adventure's map gets the lines after its section header.
-		static string Data(string section, params string[] lines)
+		internal static string Data(string section, params string[] lines)
 		{
 			string root = Game.CopyOfData();
 			string map = Path.Combine(root, "Gamedata", "Campaigns", "CAMP946216", "ADV767786", "MAP767001.map");
@@ -31,19 +33,19 @@ namespace Tests
 			return root;
 		}
 
-		static string Saves
+		internal static string Saves
 		{
 			get { return Path.Combine(Game.Docs, "Savegames", "CAMP946216"); }
 		}
 
 		// The screen pixel (top-left origin) where the ground at (x, z) is seen.
-		static string Ground(float x, float z, int button = 0)
+		internal static string Ground(float x, float z, int button = 0)
 		{
 			Vector3 p = GD.cam.camera.WorldToScreenPoint(mt.V2toV3(new Vector2(x, z)));
 			return "click " + p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (1080 - p.y).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + button;
 		}
 
-		static bool AllNear(Vector2 p, float d)
+		internal static bool AllNear(Vector2 p, float d)
 		{
 			return party.chars.Count > 0 && party.chars.All(a => (a.pos - p).magnitude < d);
 		}
@@ -63,9 +65,11 @@ namespace Tests
 			s.Do("frames 160");
 			Assert.Equal("MAP767001", GD.map.ID);
 			Assert.True(AllNear(new Vector2(80, 80), 3), string.Join(" ", party.chars.Select(a => a.pos)));
-			// The terrain comes from the map's height PNG (one unit over the water line), the path and sight maps are made.
+			// The terrain comes from the map's height PNG (one unit over the water line) and its terrain style; the path and
+			// sight maps are made.
 			Assert.Equal(61f, mt.HeightTer(new Vector2(80, 80)), 2);
 			Assert.Equal(61f / 600f, GD.TerData.heights[128, 128], 4);
+			Assert.Equal("JungleGround", GD.TerData.splatPrototypes.Single().texture.name);
 			Assert.NotNull(GameObject.Find("PathMap"));
 			Assert.NotNull(GameObject.Find("SightMap"));
 			string screen = s.Screen();
@@ -264,7 +268,7 @@ namespace Tests
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
-		static string Travel(string name, string id, string dest, string map, string pos, bool fast = false)
+		internal static string Travel(string name, string id, string dest, string map, string pos, bool fast = false)
 		{
 			return string.Join("\n", "**TravelPoint", "", "*Name", name, "*ID", id, "*DestID", dest, "*mapID", map, "*Condition", "", "*ConditionText", "", "*Text", "",
 				"*FastTravel", fast ? "True" : "False", "*Resurrect", fast ? "True" : "False", "*Small", "False", "*ToInterior", "False", "*AutoText", "False", "*pos", pos, "*EndTravelPoint") + "\n";
@@ -272,7 +276,7 @@ namespace Tests
 
 		// The first adventure with a second map south of the first (coordinates 0/-1), a road between them and a shrine
 		// (a fast-travel and resurrection point) west of the start; units on the first map as given.
-		static string TwoMaps(params string[] units)
+		internal static string TwoMaps(params string[] units)
 		{
 			string root = Data("*Units 0", units);
 			string adv = Path.Combine(root, "Gamedata", "Campaigns", "CAMP946216", "ADV767786");
@@ -317,6 +321,36 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AFastTravelPointIsDiscoveredThenReachedFromTheMapWindow()
+		{
+			Scene s = Play(TwoMaps());
+			float xp = party.chars[0].pc.XP;
+			s.Do(Ground(68, 80, 1), "frames 200");
+			string screen = s.Screen();
+			Assert.Contains("\"Travel Point Discovered\"", screen);
+			Assert.Contains("\"New Resurrection Point\"", screen);
+			Assert.Equal(xp + 175 + 25 * party.BestLevel(), party.chars[0].pc.XP);
+			Assert.Equal("TRAV767004", party.ResurrectPoint);
+			s.Do(Ground(90, 80, 1), "frames 300");
+			Assert.True(AllNear(new Vector2(90, 80), 4));
+			// M opens the map; a right click on the shrine's icon takes the party there.
+			s.Do("key m", "frames 2");
+			Assert.Contains("image GlobalMap [510,20 930x930]", s.Screen());
+			Vector3 v = MapWin.GlobalCam.WorldToViewportPoint(GameObject.Find("TRAV767004").transform.position);
+			s.Do("click " + (510 + v.x * 930) + " " + (20 + (1 - v.y) * 930) + " 1", "frames 2");
+			Assert.DoesNotContain("image GlobalMap", s.Screen());
+			Assert.True(AllNear(new Vector2(62, 80), 3), string.Join(" ", party.chars.Select(a => a.pos)));
+			// Shift+T goes to the nearest travel point of the map (the start, from near it); Alt+Shift+R leaves for the
+			// map south of the world's first (0/-1), at the travel point nearest its north-east.
+			s.Do(Ground(76, 80, 1), "frames 200", "hold left shift", "key t", "release left shift", "frames 2");
+			Assert.True(AllNear(new Vector2(80, 80), 3), string.Join(" ", party.chars.Select(a => a.pos)));
+			s.Do("hold left alt", "hold left shift", "key r", "release left shift", "release left alt", "frames 200");
+			Assert.Equal("MAP767002", GD.map.ID);
+			Assert.True(AllNear(new Vector2(100, 80), 3), string.Join(" ", party.chars.Select(a => a.pos)));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void APathGoesAroundABlockingWallAndNeverThroughIt()
 		{
 			// A wall 12 wide, 1 deep across the way north.
@@ -334,7 +368,7 @@ namespace Tests
 		}
 
 		// The game started with a profile of the developer switch (Shift+W makes the hours go).
-		static Scene PlayAsDeveloper(string dataPath = null)
+		internal static Scene PlayAsDeveloper(string dataPath = null)
 		{
 			if (Directory.Exists(Game.Docs)) Directory.Delete(Game.Docs, true);
 			Directory.CreateDirectory(Game.Docs);
@@ -403,14 +437,14 @@ namespace Tests
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 
-		static string Lines(params string[] lines)
+		internal static string Lines(params string[] lines)
 		{
 			return string.Concat(lines.Select(l => l + "\n"));
 		}
 
 		// A map with one of each thing a map holds: a unit, a rock, a tree, a water, a bush (paintable), an interior wall, a
 		// wolf standing alone (character), a band of two wolves, a treasure; and a road (travel point) in the adventure.
-		static string RichMap()
+		internal static string RichMap()
 		{
 			string root = TwoMaps("UNIT001 Statue 90 80 0 1 1 False");
 			string data = Path.Combine(root, "Gamedata"), adv = Path.Combine(data, "Campaigns", "CAMP946216", "ADV767786");
@@ -462,13 +496,41 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheGameAutosavesAndWhenAllDieTheyReturnToTheResurrectionPoint()
+		{
+			Scene s = PlayAsDeveloper(TwoMaps());
+			s.Do(Ground(68, 80, 1), "frames 200");
+			Assert.Equal("TRAV767004", party.ResurrectPoint);
+			s.Do(Ground(90, 80, 1), "frames 250");
+			// Ultra-fast mode (Shift+Tab) brings the autosave soon.
+			string save = Path.Combine(Saves, "Savegame01.party");
+			File.Delete(save);
+			s.Do("hold left shift", "key tab", "release left shift", "frames 120", "hold left shift", "key tab", "release left shift", "frames 1");
+			Assert.True(File.Exists(save));
+			// All fall (as a lost fight would leave them): back at the shrine, alive, for a price.
+			int silver = party.Silver, cost = 0;
+			foreach (Actor a in party.chars) a.HP = 0;
+			s.Do("frames 5");
+			string screen = s.Screen();
+			Assert.Contains("\"Returning to Resurrection Point...\"", screen);
+			cost = party.GetResurrectionCost();
+			Assert.Contains("\"Resurrection cost : " + cost + "\"", screen);
+			Assert.Equal(silver - cost, party.Silver);
+			s.Do("frames 100", "click \"OK!\"", "frames 250");
+			Assert.True(AllNear(new Vector2(62, 80), 3), string.Join(" ", party.chars.Select(a => a.pos)));
+			Assert.True(party.chars.All(a => !a.Dead && a.HP > 0));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
 		public void TheExploredFogIsSavedAndReadBack()
 		{
-			// Far east in ultra-fast mode (a developer's Shift+Tab), the camera zoomed out.
+			// Far east, a few steps at a time in ultra-fast mode (a developer's Shift+Tab).
 			Scene s = PlayAsDeveloper();
-			s.Do("key z", "hold left shift", "key tab", "release left shift");
-			s.Do(Ground(110, 80, 1), "frames 40");
-			s.Do(Ground(140, 80, 1), "frames 80", "hold left shift", "key tab", "release left shift", "frames 1");
+			s.Do("hold left shift", "key tab", "release left shift");
+			for (int x = 95; x <= 140; x += 15)
+				s.Do(Ground(x, 80, 1), "frames 30");
+			s.Do("hold left shift", "key tab", "release left shift", "frames 1");
 			Assert.True(AllNear(new Vector2(138, 78), 8), string.Join(" ", party.chars.Select(a => a.pos)));
 			// Explored: the start (cell 40, 40) and here (70, 40); not the far east (110, 40).
 			Assert.True(party.Explored[40, 40] && party.Explored[70, 40] && !party.Explored[110, 40]);

@@ -1,4 +1,5 @@
-// Stand-in for Unity's RaycastHit and ray picking (headless engine replacement): a ray meets the ground only.
+// Stand-in for Unity's RaycastHit and ray picking (headless engine replacement): where a ray meets the ground (the
+// enabled Terrain's heights, else the plane y = 0); Physics.Raycast adds the collider boxes.
 using System;
 
 namespace UnityEngine
@@ -18,7 +19,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Mouse picking against the ground: the height hook when a terrain sets one, else the plane y = 0.
+	// Mouse picking against the ground: the height hook when an enabled Terrain sets one, else the plane y = 0.
 	internal static class GroundRay
 	{
 		// World height at (x, z); a Terrain stand-in may set it along with Owner, its transform.

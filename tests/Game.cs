@@ -32,6 +32,8 @@ namespace Tests
 					throw new InvalidOperationException("set HOME to a temporary folder to run the game's tests");
 				Directory.Delete(Docs, true);
 			}
+			// The same rolls on every run, so that what a test clicks is where it was when the test was written.
+			UnityEngine.Random.InitState(1);
 			return new Scene("game", dataPath: dataPath).Do("frames 60");
 		}
 	}

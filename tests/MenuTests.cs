@@ -164,7 +164,7 @@ namespace Tests
 		}
 
 		// A party finished from five archetypes of the Party step.
-		static void FinishArchetypeParty(Scene s)
+		internal static void FinishArchetypeParty(Scene s)
 		{
 			s.Do("click \"New Party\"", "frames 30");
 			foreach (string name in new[] { "Knight", "Swordman", "Assassin", "Ranger", "Healer" }) Click(s, name);

@@ -95,6 +95,7 @@ namespace Tests
 		public void TutorialStartsTheTutorialAdventureWithFiveArchetypes()
 		{
 			Scene s = Game.Start();
+			MenuTests.FinishArchetypeParty(s);
 			s.Do("click \"Tutorial\"", "frames 200");
 			Assert.Equal(new[] { "Warrior of Light", "Fighter", "Rogue", "Archer", "Mage" }, party.chars.Select(a => a.pc.Name).ToArray());
 			Assert.Equal("ADV725314", GD.adventure.ID);
@@ -103,9 +104,14 @@ namespace Tests
 			Assert.True(AllNear(new Vector2(80, 80), 3));
 			Assert.True(File.Exists(Path.Combine(Saves, "Tutorial.party")));
 			// Leaving it and coming back later goes on with the same tutorial party.
-			s.Do(Ground(86, 84, 1), "frames 240", "key escape", "frames 2", "click \"Save & Quit\"", "frames 5");
+			s.Do(Ground(86, 84, 1), "frames 240");
 			Vector2 there = party.chars[0].pos;
+			s.Do("key escape", "frames 2", "click \"Save & Quit\"", "frames 5");
 			Assert.Equal(0, GD.GameMode);
+			// The player's own party is back on the menu, and is still the last party after a restart.
+			Assert.Equal("Savegame01", party.SaveName);
+			Assert.Equal("Knight", party.chars[0].pc.Name);
+			Assert.Equal("Savegame01", File.ReadAllLines(Path.Combine(Game.Docs, "Profile.data")).SkipWhile(l => l != "*LastParty").ElementAt(1));
 			s.Do("click \"Tutorial\"", "frames 200");
 			Assert.Equal("MAP725001", GD.map.ID);
 			Assert.True(GD.PlayingTutorial);

@@ -32,6 +32,7 @@ public class FailAdventure: MonoBehaviour {
 		}
 		// The cost is taken whether or not the party has that much silver.
 		party.Silver-=cost;
+		ItemsBarWin.Update();
 		GD.FadeToBlack=true;
 		GD.Fading=true;
 		

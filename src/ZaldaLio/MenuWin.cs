@@ -40,7 +40,7 @@ namespace ZaldaLio
 					MakeVisible(false);
 					// After saving and quitting the tutorial, the party reloads the user's last
 					// party if one is recorded.
-					if(party.SaveName == "Tutorial" && GD.user.LastParty != null && GD.user.LastParty != string.Empty)
+					if(party.SaveName == "." && GD.user.LastParty != null && GD.user.LastParty != string.Empty)
 					{
 						party.ResetParty(0, 1500, 10); 
 						party.Load(GD.user.LastParty);

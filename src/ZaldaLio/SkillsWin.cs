@@ -165,7 +165,7 @@ namespace ZaldaLio
 				
 				if(input.mc1 && ButOver == butSkill[i].ID) // chosen!
 				{
-					skill = GD.GetSkill(butSkill[i].text);
+					skill = new Skill(butSkill[i].text);
 					
 					// An unaffordable or already learned skill is refused and the window stays
 					// open.

@@ -456,8 +456,8 @@ namespace ZaldaLio
 
             mt.d("Party saved");
 
-            // This stores SaveName even when sn was passed in or forced to "Tutorial".
-            GD.user.LastParty = SaveName;
+            // The tutorial's party is never the user's last party.
+            if (!GD.PlayingTutorial) GD.user.LastParty = SaveName;
             GD.user.Save();
             MainWin.Update();
         }

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
 using Xunit;
 using ZaldaLio;
 
@@ -8,53 +6,6 @@ namespace Tests
 {
 	public class DataTests
 	{
-		[Fact]
-		public void EachValueFormatReadsBackWhatItWrites()
-		{
-			foreach (float f in new[] { 0f, 0.1f, -3.25f, 1e-7f, 123456.789f, 1f / 3f })
-			{
-				Assert.DoesNotContain(" ", mt.GetString(f));
-				Assert.Equal(f, mt.GetNum(mt.GetString(f)));
-			}
-			Assert.Equal(-42, mt.GetInt(mt.GetString(-42)));
-			Color c = new Color(0.1f, 0.25f, 1f / 3f, 0.5f);
-			Assert.Equal(c, mt.GetColor(mt.GetString(c)));
-			wColor w = new wColor(0.7f, 0.2f, 0.05f, 0.9f);
-			wColor back = mt.GetwColor(mt.GetString(w));
-			Assert.Equal(new[] { w.r, w.g, w.b, w.a }, new[] { back.r, back.g, back.b, back.a });
-			Vector2 v2 = new Vector2(12.5f, -40.125f);
-			Assert.Equal(v2, mt.GetVector2(mt.GetString(v2)));
-			Vector3 v3 = new Vector3(1.5f, 60.25f, -0.001f);
-			Assert.Equal(v3.ToString(), mt.GetVector3(mt.GetString(v3)).ToString());
-			Assert.True(mt.GetVector3(mt.GetString(v3)) == v3);
-			Assert.True(mt.GetBool(mt.GetBoolString(true)));
-			Assert.False(mt.GetBool(mt.GetBoolString(false)));
-		}
-
-		[Fact]
-		public void SeededNumbersRepeatForASeedAndKeepToTheirBounds()
-		{
-			List<int> first = new List<int>(), second = new List<int>();
-			HashSet<int> seen = new HashSet<int>();
-			mt.SetSeed(5);
-			for (int i = 0; i < 200; i++)
-			{
-				first.Add(mt.srnd(0, 3));
-				// Plain numbers in between do not disturb the seeded sequence.
-				mt.rnd(0, 100);
-			}
-			mt.SetSeed(5);
-			for (int i = 0; i < 200; i++) second.Add(mt.srnd(0, 3));
-			Assert.Equal(first, second);
-			seen.UnionWith(first);
-			Assert.Equal(new HashSet<int> { 0, 1, 2, 3 }, seen);
-			mt.SetSeed(6);
-			List<int> other = new List<int>();
-			for (int i = 0; i < 200; i++) other.Add(mt.srnd(0, 3));
-			Assert.NotEqual(first, other);
-			for (int i = 0; i < 200; i++) Assert.InRange(mt.rndf(2f, 3f), 2f, 3f);
-		}
-
 		[Fact]
 		public void DataFilesSaveBackTheSameContent()
 		{

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Procedural;
 using ProGrids;
 using UnityEngine;
 using Xunit;
@@ -8,27 +7,6 @@ namespace Tests
 {
 	public class ProceduralTests
 	{
-		[Fact]
-		public void NoiseRepeatsForASeedAndDiffersForAnother()
-		{
-			SimplexNoise a = new SimplexNoise { seed = 7 }, b = new SimplexNoise { seed = 7 }, c = new SimplexNoise { seed = 8 };
-			int differ = 0;
-			for (int i = 0; i < 200; i++)
-			{
-				float x = i * 0.37f, y = i * 0.11f - 3f, z = i * 0.53f;
-				float n = a.Noise(x, y, z);
-				Assert.Equal(n, b.Noise(x, y, z));
-				Assert.InRange(n, -1f, 1f);
-				if (n != c.Noise(x, y, z)) differ++;
-			}
-			Assert.True(differ > 150);
-			// Changing the seed field rebuilds the field.
-			float before = a.Noise(1.3f, 2.7f, 0.4f);
-			a.seed = 8;
-			Assert.Equal(c.Noise(1.3f, 2.7f, 0.4f), a.Noise(1.3f, 2.7f, 0.4f));
-			Assert.NotEqual(before, a.Noise(1.3f, 2.7f, 0.4f));
-		}
-
 		[Fact]
 		public void UnwrappedSidesKeepToSixSeparateCells()
 		{

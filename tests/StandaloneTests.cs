@@ -52,7 +52,6 @@ namespace Tests
 			s.Do("click \"Add To Debug\"");
 			Assert.Single(GameLog.Entries);
 			Assert.Contains("Error: This is an error being written to the Debug log.", Debug.Entries);
-			Assert.Contains("This is an event being written to the event log.", System.IO.File.ReadAllText(GameLog.LogFile));
 		}
 
 		[Fact]

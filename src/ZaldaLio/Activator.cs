@@ -1,6 +1,6 @@
 using UnityEngine;
-using mt = ZaldaLio.mt;
-using col = ZaldaLio.col;
+using mt=ZaldaLio.mt;
+using col=ZaldaLio.col;
 using UnityEngine.AI;
 
 namespace ZaldaLio

@@ -20,15 +20,6 @@ namespace ZaldaLio
 		float timer;
 		List<Actor> receivers = new List<Actor>();
 
-		public Aura(Actor carrier, string effectName, float dist, float power, float interval = 1f)
-		{
-			this.carrier = carrier;
-			EffectName = effectName;
-			Dist = dist;
-			Power = power;
-			Interval = interval;
-		}
-
 		public void Update()
 		{
 			if (Done)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using mt = ZaldaLio.mt;
+using mt=ZaldaLio.mt;
 using System.IO;
 
 namespace ZaldaLio

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using mt = ZaldaLio.mt;
-using col = ZaldaLio.col;
+using mt=ZaldaLio.mt;
+using col=ZaldaLio.col;
 using UnityEngine.AI;
 
 namespace ZaldaLio

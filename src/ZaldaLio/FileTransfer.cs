@@ -6,7 +6,7 @@ using System.IO; //reading and writing to a file
 
 using System.Net.Mail;
 
-using col = ZaldaLio.col;
+using col=ZaldaLio.col;
 using UnityEngine.AI;
 
 namespace ZaldaLio

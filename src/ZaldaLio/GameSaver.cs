@@ -3,9 +3,9 @@ using System.Collections.Generic; //Dictionaries and Lists
 using AdvancedInspector;
 using System.Xml.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
-using mt = ZaldaLio.mt;
-using col = ZaldaLio.col;
-using scn = ZaldaLio.scn;
+using mt=ZaldaLio.mt;
+using col=ZaldaLio.col;
+using scn=ZaldaLio.scn;
 using UnityEngine.AI;
 
 namespace ZaldaLio

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using mt = ZaldaLio.mt;
+using mt=ZaldaLio.mt;
 using col = ZaldaLio.col;
 
 namespace ZaldaLio

@@ -65,35 +65,5 @@ namespace ZaldaLio
             }
             file.Close();
         }
-
-        /// <summary>
-        /// Writes the parameters file, creating the folder if needed. The terrain styles are saved
-        /// by TerrainStyle.Save.
-        /// </summary>
-        public void Save()
-        {
-            if (!Directory.Exists(Dir.MAPPARAMS + Name))
-            {
-                Directory.CreateDirectory(Dir.MAPPARAMS + Name);
-            }
-
-            StreamWriter file = new StreamWriter(Dir.MAPPARAMS + Name + "/" + FileName);
-            file.WriteLine("*ID");
-            file.WriteLine(ID);
-            file.WriteLine("*UseTerrain");
-            file.WriteLine(mt.GetBoolString(UseTerrain));
-            file.WriteLine("*Cavern");
-            file.WriteLine(mt.GetBoolString(Cavern));
-            file.WriteLine("*LightLevel");
-            file.WriteLine(mt.GetString(LightLevel));
-            file.WriteLine("*AmbientSound");
-            file.WriteLine(AmbientSound);
-            file.WriteLine("*RockMatName");
-            file.WriteLine(RockMatName);
-            file.WriteLine("*BaseTerStyle");
-            file.WriteLine(BaseTerStyle);
-            file.WriteLine("*EndMapParameters");
-            file.Close();
-        }
     }
 }

@@ -31,11 +31,8 @@ namespace AdvancedInspector
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public class CollectionAttribute : Attribute
 	{
-		public int Size;
-
 		public CollectionAttribute(int size)
 		{
-			Size = size;
 		}
 	}
 

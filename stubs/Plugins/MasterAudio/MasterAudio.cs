@@ -13,7 +13,7 @@ namespace DarkTonic.MasterAudio
 		public static PlaySoundResult PlaySound(string soundGroup, float volume = 1f, float? pitch = null, float delay = 0f)
 		{
 			if (string.IsNullOrEmpty(soundGroup)) return null;
-			SoundGroupVariation voice = new SoundGroupVariation(soundGroup, volume, pitch, delay);
+			SoundGroupVariation voice = new SoundGroupVariation(soundGroup, volume);
 			Playing.Add(voice);
 			return new PlaySoundResult(voice);
 		}

@@ -6,17 +6,13 @@ namespace DarkTonic.MasterAudio
 	{
 		public string soundGroup;
 		public float volume;
-		public float? pitch;
-		public float delay;
 		public bool IsPlaying = true;
 		public bool isPaused;
 
-		public SoundGroupVariation(string soundGroup, float volume, float? pitch, float delay)
+		public SoundGroupVariation(string soundGroup, float volume)
 		{
 			this.soundGroup = soundGroup;
 			this.volume = volume;
-			this.pitch = pitch;
-			this.delay = delay;
 		}
 
 		public void Stop()

@@ -20,11 +20,6 @@ public class BetterList<T> : IEnumerable<T>
 			Check(i);
 			return buffer[i];
 		}
-		set
-		{
-			Check(i);
-			buffer[i] = value;
-		}
 	}
 
 	public void Add(T item)

@@ -18,21 +18,10 @@ namespace UnityEngine
 			get { return gameObjectValue.transform; }
 		}
 
-		public string tag
-		{
-			get { return gameObjectValue.tag; }
-			set { gameObjectValue.tag = value; }
-		}
-
 		public override string name
 		{
 			get { return gameObjectValue.name; }
 			set { gameObjectValue.name = value; }
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return gameObjectValue.GetComponent(type);
 		}
 
 		public T GetComponent<T>()
@@ -60,11 +49,6 @@ namespace UnityEngine
 			return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public bool CompareTag(string t)
-		{
-			return gameObjectValue.tag == t;
-		}
-
 		internal override Object CloneAsset()
 		{
 			return Instantiate(this);
@@ -86,11 +70,6 @@ namespace UnityEngine
 				EngineLoop.LiveChanged(this, before);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabledValue && gameObjectValue.activeInHierarchy; }
-		}
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -108,16 +87,6 @@ namespace UnityEngine
 				if (m != null) return StartCoroutine((IEnumerator)m.Invoke(this, null));
 			}
 			throw new ArgumentException("Coroutine '" + methodName + "' couldn't be started!");
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineLoop.StopCoroutines(this);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

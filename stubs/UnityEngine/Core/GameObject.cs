@@ -38,10 +38,6 @@ namespace UnityEngine
 			get { return transformValue; }
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
 
 		public bool activeSelf
 		{
@@ -64,11 +60,6 @@ namespace UnityEngine
 			List<Behaviour> before = EngineLoop.LiveBehaviours(this);
 			activeSelfValue = value;
 			EngineLoop.ActiveChanged(this, before);
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
 		}
 
 		public Component GetComponent(Type type)
@@ -160,14 +151,6 @@ namespace UnityEngine
 			foreach (GameObject go in EngineLoop.Scene)
 				if (go.activeInHierarchy && go.tag == tag) return go;
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in EngineLoop.Scene)
-				if (go.activeInHierarchy && go.tag == tag) found.Add(go);
-			return found.ToArray();
 		}
 
 		internal override Object CloneAsset()

@@ -68,11 +68,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-		public static bool anyKeyDown
-		{
-			get { return down.Count > 0; }
-		}
-
 		public static float GetAxis(string axisName)
 		{
 			float v;

@@ -71,16 +71,6 @@ namespace UnityEngine
 			EngineLoop.DestroyNow(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object obj)
-		{
-		}
-
-		// Releases what the object holds; GameObject and Component override this.
-		internal virtual void OnDestroyed()
-		{
-			destroyed = true;
-		}
-
 		// A copy of a plain asset (material, mesh, texture); GameObject and Component override this.
 		internal virtual Object CloneAsset()
 		{
@@ -103,32 +93,9 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in EngineLoop.Scene)
-				if (go.activeInHierarchy)
-				{
-					T c = go.GetComponent(typeof(T)) as T;
-					if (c != null) return c;
-				}
-			return null;
 		}
 	}
 

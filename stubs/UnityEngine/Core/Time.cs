@@ -9,7 +9,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
 
 		public static float timeScale
@@ -18,24 +17,18 @@ namespace UnityEngine
 			set { scale = value; }
 		}
 
-		public static float realtimeSinceStartup
-		{
-			get { return unscaledTime; }
-		}
-
 		internal static void Advance()
 		{
 			frameCount++;
 			unscaledDeltaTime = FrameStep;
 			deltaTime = FrameStep * scale;
-			unscaledTime += unscaledDeltaTime;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
 			scale = 1f;
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+			deltaTime = unscaledDeltaTime = time = 0f;
 			frameCount = 0;
 		}
 	}

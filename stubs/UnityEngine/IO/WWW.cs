@@ -1,6 +1,5 @@
 // Stand-in for Unity's WWW and WWWForm (headless engine replacement): local files are read; nothing is sent over the network.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -46,11 +45,8 @@ namespace UnityEngine
 
 	public class WWWForm
 	{
-		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
 		public void AddField(string fieldName, string value)
 		{
-			fields.Add(new KeyValuePair<string, string>(fieldName, value));
 		}
 	}
 }

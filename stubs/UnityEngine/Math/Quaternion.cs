@@ -35,8 +35,6 @@ namespace UnityEngine
 				(float)(cy * cx * cz + sy * sx * sz));
 		}
 
-		public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
 		public Vector3 eulerAngles
 		{
 			get
@@ -61,10 +59,6 @@ namespace UnityEngine
 				}
 				const double toDeg = 180.0 / Math.PI;
 				return new Vector3(MakePositive(ex * toDeg), MakePositive(ey * toDeg), MakePositive(ez * toDeg));
-			}
-			set
-			{
-				this = Euler(value);
 			}
 		}
 
@@ -97,8 +91,6 @@ namespace UnityEngine
 		}
 
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
 		{

@@ -3,19 +3,11 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		private static int s_Seed = System.Environment.TickCount;
-		private static System.Random s_Rng = new System.Random(s_Seed);
+		private static System.Random s_Rng = new System.Random(System.Environment.TickCount);
 
 		public static void InitState(int seed)
 		{
-			s_Seed = seed;
 			s_Rng = new System.Random(seed);
-		}
-
-		public static int seed
-		{
-			get => s_Seed;
-			set => InitState(value);
 		}
 
 		// 0..1 inclusive, 23-bit resolution like Unity's Random01.

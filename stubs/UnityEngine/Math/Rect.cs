@@ -19,35 +19,14 @@ namespace UnityEngine
 			m_Height = height;
 		}
 
-		public float x { get => m_XMin; set => m_XMin = value; }
-		public float y { get => m_YMin; set => m_YMin = value; }
-		public float width { get => m_Width; set => m_Width = value; }
-		public float height { get => m_Height; set => m_Height = value; }
-
-		public float xMin
-		{
-			get => m_XMin;
-			set
-			{
-				float oldXMax = xMax;
-				m_XMin = value;
-				m_Width = oldXMax - m_XMin;
-			}
-		}
-
-		public float yMin
-		{
-			get => m_YMin;
-			set
-			{
-				float oldYMax = yMax;
-				m_YMin = value;
-				m_Height = oldYMax - m_YMin;
-			}
-		}
-
-		public float xMax { get => m_Width + m_XMin; set => m_Width = value - m_XMin; }
-		public float yMax { get => m_Height + m_YMin; set => m_Height = value - m_YMin; }
+		public float x => m_XMin;
+		public float y => m_YMin;
+		public float width => m_Width;
+		public float height => m_Height;
+		public float xMin => m_XMin;
+		public float yMin => m_YMin;
+		public float xMax => m_Width + m_XMin;
+		public float yMax => m_Height + m_YMin;
 
 		public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 	}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's legacy Animation (headless engine replacement): clips are not played; each named state keeps
-// its wrap mode and speed, and Play records the clip asked for.
+// its wrap mode and speed.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -14,7 +14,6 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
 		public WrapMode wrapMode;
 		public float speed = 1f;
 	}
@@ -22,21 +21,19 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public string playing = "";
 
 		public AnimationState this[string name]
 		{
 			get
 			{
 				AnimationState s;
-				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name };
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
 				return s;
 			}
 		}
 
 		public bool Play(string name)
 		{
-			playing = name;
 			return true;
 		}
 

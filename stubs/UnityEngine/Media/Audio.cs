@@ -14,22 +14,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public float volume = 1f;
 		public bool loop;
 		public Audio.AudioMixerGroup outputAudioMixerGroup;
 		public bool isPlaying { get; private set; }
-		public double scheduledTime { get; private set; }
-
-		public void Play()
-		{
-			isPlaying = true;
-			scheduledTime = AudioSettings.dspTime;
-		}
 
 		public void PlayScheduled(double time)
 		{
 			isPlaying = true;
-			scheduledTime = time;
 		}
 
 		public void Stop()
@@ -53,7 +44,6 @@ namespace UnityEngine.Audio
 {
 	public class AudioMixerGroup : Object
 	{
-		public AudioMixer audioMixer { get; internal set; }
 	}
 
 	public class AudioMixer : Object
@@ -64,7 +54,7 @@ namespace UnityEngine.Audio
 		// The host builds a mixer asset with its groups.
 		public AudioMixer(params string[] groupNames)
 		{
-			foreach (string g in groupNames) groups.Add(new AudioMixerGroup { name = g, audioMixer = this });
+			foreach (string g in groupNames) groups.Add(new AudioMixerGroup { name = g });
 		}
 
 		public bool SetFloat(string name, float value)

@@ -29,11 +29,6 @@ namespace UnityEngine
 		{
 			return Vector3.one;
 		}
-
-		public Rigidbody attachedRigidbody
-		{
-			get { return GetComponent<Rigidbody>(); }
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -110,11 +105,6 @@ namespace UnityEngine
 		public GameObject gameObject
 		{
 			get { return collider.gameObject; }
-		}
-
-		public Transform transform
-		{
-			get { return collider.transform; }
 		}
 	}
 }

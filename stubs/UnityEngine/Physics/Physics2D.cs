@@ -68,9 +68,6 @@ namespace UnityEngine
 			RaycastHit2D hit = new RaycastHit2D();
 			if (best == null) return hit;
 			hit.collider = best.col;
-			hit.point = new Vector2(start.x + dx * bestT, start.y + dy * bestT);
-			hit.fraction = bestT;
-			hit.distance = bestT * len;
 			return hit;
 		}
 
@@ -247,13 +244,5 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public float distance { get; internal set; }
-		public float fraction { get; internal set; }
-
-		public static implicit operator bool(RaycastHit2D hit)
-		{
-			return hit.collider != null;
-		}
 	}
 }

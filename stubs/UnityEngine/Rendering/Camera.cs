@@ -94,9 +94,5 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 from, Vector3 to)
 		{
 		}
-
-		public static void DrawWireCube(Vector3 center, Vector3 size)
-		{
-		}
 	}
 }

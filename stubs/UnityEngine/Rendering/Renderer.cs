@@ -49,7 +49,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { values[name] = value; }
 		public Color GetColor(string name) { return values.TryGetValue(name, out object v) && v is Color c ? c : Color.white; }
 		public void SetFloat(string name, float value) { values[name] = value; }
-		public float GetFloat(string name) { return values.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 
 		internal override Object CloneAsset()
 		{
@@ -84,7 +83,6 @@ namespace UnityEngine
 		public Material[] materials
 		{
 			get { return new[] { material }; }
-			set { material = value.Length > 0 ? value[0] : null; }
 		}
 
 		public Bounds bounds
@@ -110,11 +108,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public Vector3[] positions = new Vector3[0];
-
 		public void SetPositions(Vector3[] points)
 		{
-			positions = (Vector3[])points.Clone();
 		}
 	}
 

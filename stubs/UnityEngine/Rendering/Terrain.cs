@@ -34,7 +34,6 @@ namespace UnityEngine
 		public SplatPrototype[] splatPrototypes = new SplatPrototype[0];
 		public DetailPrototype[] detailPrototypes = new DetailPrototype[0];
 		public float[,] heights;
-		public float[,,] alphamaps;
 		public readonly System.Collections.Generic.Dictionary<int, int[,]> detailLayers = new System.Collections.Generic.Dictionary<int, int[,]>();
 
 		// Size of one heightmap cell; y is the height that a stored 1 stands for.
@@ -68,7 +67,6 @@ namespace UnityEngine
 
 		public void SetAlphamaps(int x, int y, float[,,] map)
 		{
-			alphamaps = (float[,,])map.Clone();
 		}
 
 		public void SetDetailLayer(int xBase, int yBase, int layer, int[,] details)

@@ -41,7 +41,6 @@ namespace UnityEngine
 		}
 
 		public int width => w;
-		public int height => h;
 
 		// Reads wrap round as with Unity's default wrap mode, Repeat.
 		public Color GetPixel(int x, int y)

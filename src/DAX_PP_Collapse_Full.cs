@@ -33,7 +33,7 @@ public class DAX_PP_Collapse_Full : MonoBehaviour
 			Vector3 DIR;
 			
 			if (IsWorldSpace)
-				DIR = TRANSF.localPosition - particles[i].position;
+				DIR = TRANSF.position - particles[i].position;
 			else
 				DIR = -particles[i].position;
 			

@@ -28,7 +28,7 @@ namespace Procedural
 			}
 			else
 			{
-				UnityEngine.Object.Destroy(procRock.GetComponent<Rigidbody>());
+				if(Application.isPlaying) UnityEngine.Object.Destroy(procRock.GetComponent<Rigidbody>()); else UnityEngine.Object.DestroyImmediate(procRock.GetComponent<Rigidbody>());
 			}
 			
 			MeshCollider colliderMesh = this.procRock.gameObject.GetComponent<MeshCollider>();
@@ -83,8 +83,8 @@ namespace Procedural
 		public override void Remove()
 		{
 			base.Remove();
-			UnityEngine.Object.Destroy(procRock.GetComponent<MeshCollider>());
-			UnityEngine.Object.Destroy(procRock.GetComponent<Rigidbody>());
+			if(Application.isPlaying) UnityEngine.Object.Destroy(procRock.GetComponent<MeshCollider>()); else UnityEngine.Object.DestroyImmediate(procRock.GetComponent<MeshCollider>());
+			if(Application.isPlaying) UnityEngine.Object.Destroy(procRock.GetComponent<Rigidbody>()); else UnityEngine.Object.DestroyImmediate(procRock.GetComponent<Rigidbody>());
 		}
 	}
 }

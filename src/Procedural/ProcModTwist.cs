@@ -31,8 +31,7 @@ namespace Procedural
 				widthSin = Mathf.Sin(calcTwist);
 				
 				//Rotate the vector around the x:
-				twisted.z = (twisted.z * widthCos - twisted.y * widthSin);
-				twisted.y = (twisted.y * widthCos + twisted.z * widthSin);
+				twisted = new Vector3(twisted.x, twisted.y * widthCos + twisted.z * widthSin, twisted.z * widthCos - twisted.y * widthSin);
 			}
 
 			//Rotate around y:
@@ -46,8 +45,7 @@ namespace Procedural
 				widthSin = Mathf.Sin(calcTwist);
 				
 				//Rotate the vector around the y:
-				twisted.x = (twisted.x * widthCos - twisted.z * widthSin);
-				twisted.z = (twisted.z * widthCos + twisted.x * widthSin);
+				twisted = new Vector3(twisted.x * widthCos - twisted.z * widthSin, twisted.y, twisted.z * widthCos + twisted.x * widthSin);
 			}
 
 			//Rotate around z:
@@ -61,8 +59,7 @@ namespace Procedural
 				widthSin = Mathf.Sin(calcTwist);
 				
 				//Rotate the vector around the z:
-				twisted.x = (twisted.x * widthCos - twisted.y * widthSin);
-				twisted.y = (twisted.y * widthCos + twisted.x * widthSin);
+				twisted = new Vector3(twisted.x * widthCos - twisted.y * widthSin, twisted.y * widthCos + twisted.x * widthSin, twisted.z);
 			}
 
 			return twisted;

@@ -544,8 +544,8 @@ namespace Procedural
 							}
 							else
 							{
-								GenerateUVs( index - 6, index - 5, index - 4, 3 );
-								GenerateUVs( index - 3, index - 2, index - 1, 3 );
+								GenerateUVs( index - 6, index - 4, index - 5, 3 );
+								GenerateUVs( index - 3, index - 1, index - 2, 3 );
 							}
 						}
 						else

@@ -156,11 +156,11 @@ namespace ZaldaLio
                             if (aDead) { aDone = aID; }
                         }
                     }
-                    // Map IDs are taken from IDs rather than IDstoCheckInMap, so a cleared map can
-                    // be marked done again on every later check.
+                    // Map IDs are taken from IDs rather than IDstoCheckInMap; a map already
+                    // recorded as done is skipped.
                     foreach (string aID in IDs)
                     {
-                        if (aID.StartsWith("MAP"))//все на карте
+                        if (aID.StartsWith("MAP") && !party.AchievementIDsDone.Contains(aID))//все на карте
                         {
                             if (GD.map.ID == aID)
                             {

@@ -409,9 +409,11 @@ public static class AchievementsWin
 			chkDontShow.CheckBox(EA.CurAchievement.DontShow);
 			
 			
-			// No bound check: more than 18 IDs would index past the built rows, which end at 18.
+			// Only the first 18 IDs are shown, since the built rows end at 18.
 			foreach (string id in EA.CurAchievement.IDs)
 			{
+				if (b >= 18)
+					break;
 				inpID[b].ForceInvisible = false;
 				butRemID[b].ForceInvisible = false;
 				inpID[b].SetText(id);
@@ -427,10 +429,12 @@ public static class AchievementsWin
 		}
 		
 		b = 0;
-		// Every achievement takes a button in order. More than 25 would reach slots that init
-		// never created.
+		// Achievements take buttons in order. Only the first 25 are listed, since init creates
+		// no more slots.
 		foreach (Achievement a in GD.adventure.Achievements)
 		{
+			if (b >= 25)
+				break;
 			butAchievements[b].text = a.Name;
 			butAchievements[b].ForceInvisible = false;
 			b++;

@@ -68,7 +68,7 @@ namespace ZaldaLio
 			if (s != GD.adventure.ForLevelMax.ToString()) { Update(); }
 
 			// The new Var's inputs become visible on the next Update.
-			if (input.mc1 && gui == butAddVar.ID) { GD.adventure.VarList.Add(new Var()); }
+			if (input.mc1 && gui == butAddVar.ID && GD.adventure.VarList.Count() < inpVarName.Length) { GD.adventure.VarList.Add(new Var()); }
 			for (int n = 0; n < GD.adventure.VarList.Count(); n++)
 			{
 				s = GD.adventure.VarList[n].name;

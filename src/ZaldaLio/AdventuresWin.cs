@@ -8,8 +8,8 @@ namespace ZaldaLio
 	public static class AdventuresWin
 	{
 		/// <summary>
-		/// Twelve windows are created but only the first six get their contents, so showing more
-		/// than six adventures would leave windows empty or index past the created text.
+		/// Twelve windows are created but only the first six, the ones on screen, get their
+		/// contents, so at most six adventures are shown.
 		/// </summary>
 		public static GuiWindow[] Win = new GuiWindow[30];
 		public static GuiText[] txtName = new GuiText[40];
@@ -52,6 +52,7 @@ namespace ZaldaLio
 			int n = 0;
 			foreach(Adventure c in GD.Adventures)
 			{
+				if (n >= 6) break;
 				ShowAdventure(c,n);
 				Win[n].visible = true;
 				n++;
@@ -76,6 +77,7 @@ namespace ZaldaLio
 			// Button n belongs to the n-th adventure, matching the order in ShowAllAdventures.
 			foreach(Adventure c in GD.Adventures)
 			{
+				if (n >= 6) break;
 				if (input.mc1 && gui.ButtonOver == butPlay[n].ID)
 				{
 					GD.LoadAdventure(c.ID);

@@ -111,7 +111,7 @@ namespace ZaldaLio {
 				string tmpc = null;
 				float minp = pow * pmin;
 				float maxp = pow * pmax;
-				while (pow > 0) {
+				while (pow > 0 && Creatures.Count > 0) {
 					tmpc = SelectCreatureID(minp, maxp);
 					pow -= GD.GetCreature(tmpc).GetPower();
 					// The pick that takes the budget to zero or below is dropped. For example, a
@@ -172,9 +172,9 @@ namespace ZaldaLio {
 						l.Add(kv.Key, kv.Value);
 					}
 				}
-				// The window widens by 10 on each side until more than one creature fits. This
-				// never ends unless Creatures has two or more entries.
-				if (l.Count > 1) {
+				// The window widens by 10 on each side until more than one creature fits, or
+				// until every entry of Creatures fits when it has fewer than two.
+				if (l.Count > 1 || l.Count == Creatures.Count) {
 					foundSomething = true;
 				}else {
 					minp -= 10;

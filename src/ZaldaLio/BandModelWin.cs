@@ -145,7 +145,7 @@ namespace ZaldaLio
 			int i = 0;
 			foreach(BandModel bm in GD.campaign.BandModels)
 			{
-				if(input.mc1 && butover==butBandModel[i].ID)
+				if(i<25 && input.mc1 && butover==butBandModel[i].ID)
 				{
 					EA.CurBandModel = bm;
 					Update ();
@@ -176,6 +176,8 @@ namespace ZaldaLio
 				i = 0;
 				foreach(KeyValuePair<string,int> bmodel in EA.CurBandModel.Creatures.ToList())
 				{
+					if(i>=20 || GD.GetCreature(bmodel.Key)==null)
+						continue;
 					if(butover==butCreature[i].ID)
 					{
 						if(input.mc1)
@@ -250,6 +252,7 @@ namespace ZaldaLio
 					// button rather than on a click.
 					if(butover==butChangeName.ID)
 					{
+						oldname = EA.CurBandModel.Name;
 						if(File.Exists(Dir.CAMPAIGN+oldname+".bandmodel"))
 							File.Delete(Dir.CAMPAIGN+oldname+".bandmodel");
 						EA.CurBandModel.Name = inpName.GetText();
@@ -397,14 +400,17 @@ namespace ZaldaLio
 				
 				if(ExampleBand!=null)
 				{
-					// The leader is listed first, then the other creatures; the list must stay
-					// within the 20 text rows that init creates.
+					// The leader is listed first, then the other creatures; only the first 20, the
+					// text rows init creates, are shown.
 					List<string> creatures   = new List<string>();
-					creatures.Add(ExampleBand.LeaderID);
+					if(ExampleBand.LeaderID!=null)
+						creatures.Add(ExampleBand.LeaderID);
 					creatures.AddRange(ExampleBand.creIDs);
 					i = 0;
 					foreach(string creature in creatures)
 					{
+						if(i>=20)
+							break;
 						txtExampleBand[i].text = GD.GetCreature(creature).Name;
 						
 						i++;

@@ -269,10 +269,10 @@ namespace ZaldaLio {
 		public int GetPower() {
 			int retval = 0;
 			Creature c = GD.GetCreature(LeaderID);
-			retval += c.GetPower();
+			if (c != null) retval += c.GetPower();
 			foreach (string i in creIDs) {
 				c = GD.GetCreature(i);
-				retval += c.GetPower();
+				if (c != null) retval += c.GetPower();
 			}
 			return retval;
 		}

@@ -149,22 +149,23 @@ namespace ZaldaLio
                     Update();
                 }
 
-                // Slot i is matched to creIDs[i], while Update skips ids with no creature, so
-                // after a skipped id the button label and the id acted on are out of step.
+                // Slot i is mapped to the creIDs index of the i-th id that has a creature, the
+                // same skip Update uses, so the button label and the id acted on stay in step.
                 for (int i = 0; i < 13; i++)
                 {
                     if (ov == butCreature[i].ID)
                     {
-                        if (input.mc1)
+                        int idx = SlotToIndex(i);
+                        if (idx >= 0 && input.mc1)
                         {
                             // Left click on a member makes it leader; right click drops it from
                             // the band.
-                            EA.CurBand.SetLeader(EA.CurBand.creIDs[i]);
+                            EA.CurBand.SetLeader(EA.CurBand.creIDs[idx]);
                             Update();
                         }
-                        if (input.mc2)
+                        if (idx >= 0 && input.mc2)
                         {
-                            EA.CurBand.creIDs.RemoveAt(i);
+                            EA.CurBand.creIDs.RemoveAt(idx);
                             Update();
                         }     
                     }
@@ -179,9 +180,9 @@ namespace ZaldaLio
             }
 
             // Z and X both step forward to the next band, wrapping to index 0 after the last. When
-            // CurBand is null, IndexOf gives -1, so the first band is picked. With no bands, index
-            // 0 is out of range.
-            if (Input.GetKeyDown(KeyCode.Z))
+            // CurBand is null, IndexOf gives -1, so the first band is picked. With no bands, the
+            // keys do nothing.
+            if (Input.GetKeyDown(KeyCode.Z) && GD.map.Bands.Count > 0)
             {
                 int i = GD.map.Bands.IndexOf(EA.CurBand);
                 i++;
@@ -192,7 +193,7 @@ namespace ZaldaLio
                 GD.cam.lookvec = mt.V2toV3(EA.CurBand.pos);
                 Update();
             }
-            if (Input.GetKeyDown(KeyCode.X))
+            if (Input.GetKeyDown(KeyCode.X) && GD.map.Bands.Count > 0)
             {
                 int i = GD.map.Bands.IndexOf(EA.CurBand);
                 i++;
@@ -206,10 +207,12 @@ namespace ZaldaLio
             #endregion 
             #region Band Models
             // j walks the campaign's models in the same order Update used to label the buttons, so
-            // button j maps to model j; more than 40 models overruns the array.
+            // button j maps to model j; models past the first 25 have no button.
             int j = 0;
             foreach (BandModel bandmod in GD.campaign.BandModels)
             {
+                if (j >= 25)
+                    break;
                 if (input.mc1 && ov == butBandModel[j].ID)
                 {
                     EA.CurBandModel = bandmod;
@@ -295,6 +298,21 @@ namespace ZaldaLio
         public static bool Visible()
         {
             return Win.visible; 
+        }
+
+        private static int SlotToIndex(int slot)
+        {
+            int k = 0;
+            for (int n = 0; n < EA.CurBand.creIDs.Count; n++)
+            {
+                if (GD.GetCreature(EA.CurBand.creIDs[n]) != null)
+                {
+                    if (k == slot)
+                        return n;
+                    k++;
+                }
+            }
+            return -1;
         }
 
         /// <summary>

@@ -236,6 +236,7 @@ namespace ZaldaLio
             if (ID == null) return;
             foreach (CreaturesList list in GD.campaign.CreaturesLists)
             {
+                if (list != null)
                 foreach (String id in list.CreaturesID)
                 {
                     if (id == ID)
@@ -323,9 +324,9 @@ namespace ZaldaLio
                 }
             }
 
-            // Navigation is blocked until a creature is known, because the step loops below would
-            // never find a target.
-            if (party.KnownCreatures.size == 0) return;
+            // Navigation is blocked until a creature of a bestiary group is known, because the step
+            // loops below would never find a target.
+            if (!GD.campaign.CreaturesLists.Any(l => l != null && l.Bestiary && party.KnownGroup(l))) return;
 
             if (initiated == false) Initialize();
 
@@ -372,7 +373,8 @@ namespace ZaldaLio
 
         /// <summary>
         /// Steps to the next entry and wraps from the last creature of the last group back to group
-        /// 0. A non-bestiary group advances GroupNum only, so the caller's loop must keep stepping.
+        /// 0. A non-bestiary group moves on to the next group's first entry, wrapping after the
+        /// last, so the caller's loop must keep stepping.
         /// </summary>
         public static void NextCreature()
         {
@@ -380,7 +382,8 @@ namespace ZaldaLio
 
             if (GD.campaign.CreaturesLists[GroupNum].Bestiary == false)
             {
-                GroupNum++;
+                GroupNum = (GroupNum + 1) % GD.campaign.CreaturesLists.Count;
+                CreNum = 0;
                 return;
             }
 
@@ -409,7 +412,8 @@ namespace ZaldaLio
 
             if (GD.campaign.CreaturesLists[GroupNum].Bestiary == false)
             {
-                GroupNum--;
+                GroupNum = (GroupNum - 1 + GD.campaign.CreaturesLists.Count) % GD.campaign.CreaturesLists.Count;
+                CreNum = GD.campaign.CreaturesLists[GroupNum].CreaturesID.Count - 1;
                 return;
             }
 

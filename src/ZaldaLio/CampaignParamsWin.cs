@@ -57,8 +57,8 @@ namespace ZaldaLio
 			if (s != GD.campaign.PartyScript) { Update(); }
 
 			// The new Var's inputs appear on the next Update, triggered by a later change. Adding
-			// past 20 entries leaves no input pair for it.
-			if (input.mc1 && gui == butAddVar.ID) { GD.campaign.VarList.Add(new Var()); }
+			// stops at 20 entries, one per input pair.
+			if (input.mc1 && gui == butAddVar.ID && GD.campaign.VarList.Count() < inpVarName.Length) { GD.campaign.VarList.Add(new Var()); }
 			for (int n = 0; n < GD.campaign.VarList.Count(); n++)
 			{
 				s = GD.campaign.VarList[n].name;

@@ -66,9 +66,10 @@ namespace ZaldaLio
 		public static void ShowAllCampaigns()
 		{
 			int n = 0;
-			// More than six campaigns would index past the windows that exist.
+			// Only six windows exist, so campaigns beyond the sixth are not listed.
 			foreach(Campaign c in GD.Campaigns)
-			{	ShowCampaign(c,n);
+			{	if (n >= 6) break;
+				ShowCampaign(c,n);
 				Win[n].visible = true;
 				n++;
 			}
@@ -93,6 +94,7 @@ namespace ZaldaLio
 			// n must advance in the same order as ShowAllCampaigns so button n maps to campaign n.
 			foreach(Campaign c in GD.Campaigns)
 			{
+				if (n >= 6) break;
 				if (input.mc1 && gui.ButtonOver == butPlay[n].ID)
 				{
 					GD.LoadCampaign(c.Name, true);

@@ -22,7 +22,7 @@ namespace ZaldaLio
 		public static GuiButton chkShowPower;
 		
 		/// <summary>
-		/// Only 32 of the 50 slots are created; group and creature counts must stay at or under 32.
+		/// Only 32 of the 50 slots are created; groups and creatures past 32 are not shown.
 		/// </summary>
 		public static GuiButton[] butX = new GuiButton[50];
 		public static GuiText[] txtNum = new GuiText[50];
@@ -89,8 +89,7 @@ namespace ZaldaLio
 			string butover = gui.ButtonOver;
 			string textover = gui.TextOver;
 			
-			// i is shared by both loops below: only one runs per call, since a click in the first
-			// sets CurCreaturesList and Update rebuilds the buttons.
+			// i is shared by both loops below; only one of them runs per call.
 			int i = 0;
 			
 				// Back
@@ -101,7 +100,7 @@ namespace ZaldaLio
 				{
 					foreach (CreaturesList list in GD.campaign.CreaturesLists)
 					{
-						if (butX[i] != null && input.mc1 && butover == butX[i].ID)
+						if (i < 32 && input.mc1 && butover == butX[i].ID)
 						{
 							EA.CurCreaturesList = list;
 							Update();
@@ -111,17 +110,18 @@ namespace ZaldaLio
 				}
 				
 				// Characters
-				if (EA.CurCreaturesList != null)
+				else if (EA.CurCreaturesList != null)
 				{
 					foreach (string creID in EA.CurCreaturesList.CreaturesID)
 					{
-						if (butX[i] != null && input.mc1 && butover == butX[i].ID)
+						if (creID == null || GD.GetCreature(creID) == null) continue;
+						if (i < 32 && input.mc1 && butover == butX[i].ID)
 						{
 							if (EA.m == EA.xCHAR)
 							{
 								// Place Character
-								EA.CharToPlace = EA.CurCreaturesList.CreaturesID[i];
-								Creature c = GD.GetCreature(EA.CurCreaturesList.CreaturesID[i]);
+								EA.CharToPlace = creID;
+								Creature c = GD.GetCreature(creID);
 								EA.CharEnemy = c.Enemy;
 								EA.CharFights = c.Fights;
 								// A fighting creature is never left immobile when picked for
@@ -142,7 +142,7 @@ namespace ZaldaLio
 									GD.map.Bands.Add(EA.CurBand);
 								}
 								
-								EA.CurBand.creIDs.Add(EA.CurCreaturesList.CreaturesID[i]);
+								EA.CurBand.creIDs.Add(creID);
 								
 								// Leader and editor display are set up once, when the first
 								// creature joins the band.
@@ -165,16 +165,16 @@ namespace ZaldaLio
 								
 								if (input.mc1 && ! input.ctrl)
 								{
-									if (EA.CurBandModel.Creatures.ContainsKey(EA.CurCreaturesList.CreaturesID[i]))
+									if (EA.CurBandModel.Creatures.ContainsKey(creID))
 									{
 										// Each plain click on a creature already in the template
 										// adds 5 to its count; a new one starts at 5.
-										EA.CurBandModel.Creatures[EA.CurCreaturesList.CreaturesID[i]] += 5;
+										EA.CurBandModel.Creatures[creID] += 5;
 										BandModelWin.Update();
 									}
 									else
 									{
-										EA.CurBandModel.Creatures.Add(EA.CurCreaturesList.CreaturesID[i], 5);
+										EA.CurBandModel.Creatures.Add(creID, 5);
 										BandModelWin.Update();
 									}
 								}
@@ -182,7 +182,7 @@ namespace ZaldaLio
 								// Add Creature as a possible leader to BandModel
 								if (input.mc1 && input.ctrl)
 								{
-									EA.CurBandModel.Leaders.Add(EA.CurCreaturesList.CreaturesID[i]);
+									EA.CurBandModel.Leaders.Add(creID);
 									BandModelWin.Update();
 								}
 							}
@@ -279,6 +279,7 @@ namespace ZaldaLio
 				butBack.ForceInvisible = true;
 				foreach (CreaturesList list in GD.campaign.CreaturesLists)
 				{
+					if (i >= 32) break;
 					butX[i].text = list.Name;
 					butX[i].ForceInvisible = false;
 					butX[i].TextColor = col.yellow;
@@ -296,6 +297,7 @@ namespace ZaldaLio
 					Creature c = GD.GetCreature(creID);
 					// Creatures not found are skipped without using a slot, so i counts only shown
 					// entries.
+					if (i >= 32) break;
 					if (creID != null && c != null)
 					{
 						butX[i].text = c.Name;

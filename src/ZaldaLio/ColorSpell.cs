@@ -151,10 +151,14 @@ namespace ZaldaLio
                     {
                         // The first non-header line after "**ColorSpell" (the "*Name" line) hands
                         // the stream to the constructor. Since that line was already read, the
-                        // name is read as the first value line.
+                        // name value is read here before the rest goes to the constructor.
                         if (fold == "ColorSpell")
                         {
-                            list.Add(new ColorSpell(file));
+                            string name = line == "*Name" ? file.ReadLine() : null;
+                            ColorSpell cs = new ColorSpell(file);
+                            if (line == "*Name")
+                                cs.Name = name;
+                            list.Add(cs);
                         }
                     }
                 }

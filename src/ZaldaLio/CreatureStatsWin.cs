@@ -363,7 +363,7 @@ chkNoBlood, chkNoSound, butLevelPlus, butLevelMinus;
                 mt.d("Copy");
                 Update();
             }
-            if (input.mc1 && button == butPasteStats.ID) { for (int i = 1; i <= 11; i++)crea.StatTrain[i] = StatsCopy[i]; mt.d("Paste"); Update(); }
+            if (input.mc1 && button == butPasteStats.ID) { if (StatsCopy != null) for (int i = 1; i <= 11; i++)crea.StatTrain[i] = StatsCopy[i]; mt.d("Paste"); Update(); }
 
             for (int i = 1; i <= 8; i++)
             {

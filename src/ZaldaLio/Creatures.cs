@@ -102,7 +102,7 @@ namespace ZaldaLio
 			    EA.m = -1;
 		    }
 		
-		    if (input.mc1 && ButOver == butSaveCreature.ID)
+		    if (input.mc1 && ButOver == butSaveCreature.ID && ED.CurCreature != null)
 		    {	
 			    ED.CurCreature.Save();		
 		    }		
@@ -163,10 +163,20 @@ namespace ZaldaLio
 		
 				    if (ED.CurCreaturesList != null)
 				    {
-					    // Index i must match the button index; Update skips IDs for which
-					    // GD.GetCreature returns null, so if any ID in the list is unresolved,
-					    // later buttons point at the wrong ID.
-					    ED.CurCreature = GD.GetCreature(ED.CurCreaturesList.CreaturesID[i]);
+					    // Update skips IDs for which GD.GetCreature returns null, so button i
+					    // maps to the i-th resolvable ID in the list.
+					    Creature sel = null;
+					    int k = 0;
+					    foreach (string s in ED.CurCreaturesList.CreaturesID)
+					    {
+						    Creature cr = GD.GetCreature(s);
+						    if (cr != null && k++ == i)
+						    {
+							    sel = cr;
+							    break;
+						    }
+					    }
+					    ED.CurCreature = sel;
 
 				        if (ED.CurCreature != null)
 				        {
@@ -192,9 +202,10 @@ namespace ZaldaLio
 		
 		    int counter = 0;
 		    // Only 25 list buttons exist, and 40 creature buttons in use although the array holds
-		    // 70; larger collections would overrun.
+		    // 70; lists past 25 and creatures past 40 are not shown.
 		    foreach(CreaturesList cl in GD.campaign.CreaturesLists)
 		    {
+			    if (counter >= 25) break;
 			    butCreaturesLists[counter].text = cl.Name;				
 			    butCreaturesLists[counter].ForceInvisible = false;
 			    counter++;			
@@ -210,7 +221,7 @@ namespace ZaldaLio
 			    foreach(string s in ED.CurCreaturesList.CreaturesID)
 			    {
 				    Creature cr = GD.GetCreature(s);
-				    if (cr!=null)
+				    if (cr!=null && counter < 40)
 				    {
 					    butCreatures[counter].text = cr.Name;	
 					    butCreatures[counter].ForceInvisible = false;
@@ -497,7 +508,7 @@ namespace ZaldaLio
 		
 		    for (int i=0;i<22;i++)
 		    {
-			    if (input.mc1 && ButOver == butMaterialforPart[i].ID)
+			    if (input.mc1 && ButOver == butMaterialforPart[i].ID && ED.CurCrePart != null)
 			    {
 				    // The previous state is captured before the material changes, so the colours
 				    // survive the swap. MakeGO runs once with the new material and again after the
@@ -570,17 +581,17 @@ namespace ZaldaLio
 		    }
 		
 		    // The Contains check keeps duplicate colours out of the shared palette.
-		    if (input.mc1 && ButOver == butAddColor1.ID && !GD.colorsCre.Contains(ED.CurCrePart.color.GetColor()))
+		    if (input.mc1 && ButOver == butAddColor1.ID && ED.CurCrePart != null && !GD.colorsCre.Contains(ED.CurCrePart.color.GetColor()))
 		    {
 			    GD.colorsCre.Add(ED.CurCrePart.color.GetColor());
                 CreatureAppearanceWin.Update();
 		    }		
-		    if (input.mc1 && ButOver == butAddColor2.ID && !GD.colorsCre.Contains(ED.CurCrePart.color2.GetColor()))
+		    if (input.mc1 && ButOver == butAddColor2.ID && ED.CurCrePart != null && !GD.colorsCre.Contains(ED.CurCrePart.color2.GetColor()))
 		    {
 			    GD.colorsCre.Add(ED.CurCrePart.color2.GetColor());
                 CreatureAppearanceWin.Update();
 		    }		
-		    if (input.mc1 && ButOver == butSwitchColors.ID)
+		    if (input.mc1 && ButOver == butSwitchColors.ID && ED.CurCrePart != null)
 		    {
 			    wColor color = ED.CurCrePart.color;
 			    wColor color2 = ED.CurCrePart.color2;
@@ -600,7 +611,7 @@ namespace ZaldaLio
 			    // Swatch i in either row maps to GD.colorsCre[i]. Update shows exactly
 			    // GD.colorsCre.Count swatches per row, so a visible swatch always has a palette
 			    // entry; beyond 125 entries the button arrays overflow.
-			    if (input.mc1 && ButOver == butColor[0,i].ID)
+			    if (input.mc1 && ButOver == butColor[0,i].ID && ED.CurCrePart != null && !ED.remcolor)
 			    {
 				
 				    // The previous material and colours are saved before overwriting so a later
@@ -611,7 +622,7 @@ namespace ZaldaLio
 				    ED.CurCrePart.color = new wColor(GD.colorsCre[i]);
                     CreatureAppearanceWin.Update();
 			    }
-			    if (input.mc1 && ButOver == butColor[1,i].ID)
+			    if (input.mc1 && ButOver == butColor[1,i].ID && ED.CurCrePart != null && !ED.remcolor)
 			    {
 				
 				    ED.PrevMaterial = ED.CurCrePart.material;
@@ -623,7 +634,7 @@ namespace ZaldaLio
 			    // A right click, or a left click after "Remove Col." set ED.remcolor, marks the
 			    // hovered swatch for removal. Clicking "Remove Col." does not consume the flag; it
 			    // stays set until a swatch is actually hit.
-			    if (input.mc2 || ED.remcolor)
+			    if (input.mc2 || (ED.remcolor && input.mc1))
 			    {
 				    if (ButOver == butColor[0,i].ID || ButOver == butColor[1,i].ID) 
 				    {					

@@ -158,10 +158,9 @@ namespace ZaldaLio
                 for (int i = 0; i < 60; i++)
                     if (input.mc1 && newOver == butCurrentList[i].ID)
                     {
-                        // The button index is used as the list index. Update skips null or unknown
-                        // IDs when it fills the buttons, so after such an entry the two no longer
-                        // line up.
-                        ED.CurCreaturesList.CreaturesID.RemoveAt(i);
+                        // Update skips null or unknown IDs when it fills the buttons, so button i
+                        // shows the i-th resolvable ID in the list.
+                        ED.CurCreaturesList.CreaturesID.Remove(ED.CurCreaturesList.CreaturesID.Where(s => s != null && GD.GetCreature(s) != null).ElementAt(i));
                         Update();
                     }
             }
@@ -230,6 +229,7 @@ namespace ZaldaLio
             int i = 0;
             foreach (Creature cr in ListCreatures)
             {
+                if (i >= 200) break;
                 butCreature[i].text = cr.Name;
                 butCreature[i].ForceInvisible = false;
                 i++;
@@ -239,6 +239,7 @@ namespace ZaldaLio
             i = 0;
             foreach (CreaturesList cl in GD.campaign.CreaturesLists)
             {
+                if (i >= 45) break;
                 butList[i].text = cl.Name;
                 butList[i].ForceInvisible = false;
                 i++;
@@ -256,6 +257,7 @@ namespace ZaldaLio
                 {
                     if (s != null && GD.GetCreature(s) != null)
                     {
+                        if (i >= 60) break;
                         butCurrentList[i].text = GD.GetCreatureName(s);
                         butCurrentList[i].ForceInvisible = false;
                         i++;

@@ -21,10 +21,10 @@ namespace ZaldaLio {
         public Damage() { }
         public Damage(Actor trg, float db, int tp1, int tp2, Actor atker, int inj = 0) { Target = trg; Type1 = tp1; Type2 = tp2; dmgb = db; Attacker = atker; injuriesAdded = inj; }
         public Damage(bool enemy, float db, Vector2 ps, float dst, int tp1, int tp2, Actor atker, int inj = 0 ) { this.Enemy = enemy; this.dmgb = db; this.pos = ps; Dist = dst; Type1 = tp1;  Type2 = tp2; this.Attacker = atker; this.injuriesAdded = inj; }
-        public Damage(Actor trg, float db) { Direct = true; dmgb = db; }
+        public Damage(Actor trg, float db) { Target = trg; Direct = true; dmgb = db; }
 
-        public static Damage Magic(Actor trg, float avgdmg, float pow, int res1, int res2, Actor atker) { return new Damage(trg, avgdmg, res1, res2, atker) { Power = pow }; }
-        public static Damage Magic(bool align, float db, Vector2 ps, float dst, int res1, int res2, Actor atker, float pow) { return new Damage(align, db, ps, dst, res1, res2, atker) { Power = pow }; }
+        public static Damage Magic(Actor trg, float avgdmg, float pow, int res1, int res2, Actor atker) { return new Damage(trg, avgdmg, res1, res2, atker) { Power = pow, Magical = true }; }
+        public static Damage Magic(bool align, float db, Vector2 ps, float dst, int res1, int res2, Actor atker, float pow) { return new Damage(align, db, ps, dst, res1, res2, atker) { Power = pow, Magical = true }; }
 
         public static void DoDirect(Actor trg, float db) {
             Damage d = new Damage();
@@ -85,8 +85,8 @@ namespace ZaldaLio {
         public static int GetInjuries(int dmg, Actor hit, Actor att, int bonus) {
             int Injuries = 0;
 
-            // Damage is reduced by 2 before the bonus, so low hits add no injuries; negative
-            // results give no more than zero whole injuries.
+            // Damage is reduced by 2 before the bonus, so low hits add no injuries; a negative
+            // result gives none.
             dmg -= 2;
             dmg += bonus;
             float Accuracy = 0;
@@ -104,6 +104,7 @@ namespace ZaldaLio {
             // The fractional part becomes a chance of one more injury, e.g. dmi 2.3 gives 2, plus
             // a 30% chance of 3.
             if (mt.rndf(0, 1f) < dmi - Injuries) { Injuries += 1; mt.d("Inj + 1"); }
+            if (Injuries < 0) Injuries = 0;
 
             return Injuries;
         }

@@ -112,7 +112,7 @@ public class DamageArea : MonoBehaviour
 
 		} else
 		foreach (Actor a in CD.ActorsList)
-		if (!a.Dead && a.Enemy==act.Enemy 
+		if (!a.Dead && a.Enemy==(act!=null?act.Enemy:Enemy) 
 		&& mt.Distance(a.pos,mt.V3toV2(this.transform.position))<Dist)
 		a.AddHealEffect(mt.rndf(Min,Max));
 	}

@@ -43,8 +43,7 @@ public static class DialogWin
 		
 		MakeVisible(true);
 		HideButtons();
-		// Each call makes a new copy of GO. RemoveGO destroys only the copy most recently stored
-		// in GOactor.
+		// Each call makes a new copy of GO and destroys the copy previously stored in GOactor.
 		PlaceGO(GO);		
 		CharName.text = name;
 		Text.text = text;
@@ -54,6 +53,7 @@ public static class DialogWin
 	{
 		if (GO!=null) 
 		{		
+			RemoveGO();
 			GOactor = GameObject.Instantiate(GO) as GameObject;
 			GOactor.transform.SetParent((GD.gameparams.PosCharImage.transform));
 			GOactor.transform.localPosition = new Vector3(0,0,0);

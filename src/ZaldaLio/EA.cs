@@ -460,9 +460,8 @@ namespace ZaldaLio
 			
 				foreach(Location _loc in GD.adventure.Locations)
 				{
-					// Removal here tests every location's own radius and does not check mapID,
-					// unlike the move and select branches.
-					if (mt.Distance(_loc.pos, input.v2) < _loc.size)
+					// Removal here tests every location's own radius, on the current map only.
+					if (mt.Distance(_loc.pos, input.v2) < _loc.size && _loc.mapID == GD.map.ID)
 					{
 						plocs.Add(_loc);
 					}
@@ -802,7 +801,7 @@ namespace ZaldaLio
 				if(input.mc1 && UnitRndRot && !UnitGrid)
 				{
 					// Random rotation places one unit per click with an angle drawn from 0 to 365.
-					GD.map.PlaceUnit(UnitTypeToPlace, NextSeed, input.v2, (float)mt.rnd(0, 365), false);
+					GD.map.PlaceUnit(GameObjectToPlace, input.v2, (float)mt.rnd(0, 365), false);
 					NextSeed = 0;
 				}
 				
@@ -1616,10 +1615,10 @@ namespace ZaldaLio
 					{
 						GP gp = GD.map.FindNearestGP(input.v2, 6);
 						
-						if(gp == null && input.mc1)
+						if(gp == null && input.mc1 && CurGPtype != null)
 						{
-							// This creates a point even when CurGPtype is null, unlike the plain
-							// click above which checks it.
+							// Like the plain click above, a point is only created when a type is
+							// chosen.
 							gp = new GP(input.v2, CurGPtype.ID, true);
 						}
 						

@@ -115,15 +115,17 @@ namespace ZaldaLio
 				var eg = new EncounterGroup();
 				GD.campaign.EncounterGroups.Add(eg);
 				EA.CurEncounterGroup = eg;
+				oldname = eg.Name;
 				Update ();
 			}
 			
 			int i = 0;
 			foreach(EncounterGroup eg in GD.campaign.EncounterGroups)
 			{
-				if(input.mc1 && butover==butEncounterGroup[i].ID)
+				if(i<25 && input.mc1 && butover==butEncounterGroup[i].ID)
 				{
 					EA.CurEncounterGroup = eg;
+					oldname = eg.Name;
 					Update ();
 				}
 				i++;
@@ -137,6 +139,8 @@ namespace ZaldaLio
 				// changing the collection being enumerated.
 				foreach(KeyValuePair<string,int> bmodel in EA.CurEncounterGroup.BandModels.ToList())
 				{
+					if(i>=20)
+						break;
 					if(butover==butBandModelInGroup[i].ID)
 					{
 						if(input.mc1)
@@ -176,6 +180,8 @@ namespace ZaldaLio
 				i = 0;
 				foreach(BandModel bandmodel in GD.campaign.BandModels)
 				{
+					if(i>=40)
+						break;
 					if(input.mc1 && butover==butBandModelChoices[i].ID)
 					{
 						// Picking a band model that is already in the group adds 5 to its weight
@@ -308,6 +314,8 @@ namespace ZaldaLio
 				i = 0;
 				foreach(BandModel bm in GD.campaign.BandModels)
 				{
+					if(i>=40)
+						break;
 					butBandModelChoices[i].text = bm.Name;
 					butBandModelChoices[i].ForceInvisible = false;
 					

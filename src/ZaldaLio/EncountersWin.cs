@@ -71,9 +71,12 @@ namespace ZaldaLio
 			int i = 0;
 			foreach(EncounterGroup eg in GD.campaign.EncounterGroups)
 			{
+				if(i>=22)
+					break;
 				if(!input.ctrl && input.mc1 && butover==butColorEG[i].ID)
 				{
 					EA.CurEncounterGroup = eg;
+					EncounterGroupsWin.oldname = eg.Name;
 					Update ();
 				}
 				if(input.ctrl && input.mc1 && butover==butColorEG[i].ID)
@@ -146,6 +149,9 @@ namespace ZaldaLio
 			int i = 0;
 			foreach(EncounterGroup eg in GD.campaign.EncounterGroups)
 			{
+				if(i>=22)
+					break;
+				butColorEG[i].ForceInvisible=false;
 				butColorEG[i].SetColor(eg.color);
 				txtNameEG[i].text = eg.Name;
 				

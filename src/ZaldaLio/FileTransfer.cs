@@ -32,9 +32,9 @@ public class FileTransfer : MonoBehaviour {
 	
 	public IEnumerator SendFileC(string path, string WebFolder="", bool Encrypt=false, string filename="", bool copy=false)
 	{
-	// File.Copy throws if path+"_copy" already exists. The copy is what gets sent.
+	// An existing path+"_copy" is overwritten. The copy is what gets sent.
 	if (copy){
-	File.Copy(path,path+"_copy");
+	File.Copy(path,path+"_copy",true);
 	path=path+"_copy";
 	}
 

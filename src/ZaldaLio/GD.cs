@@ -662,6 +662,10 @@ namespace ZaldaLio
 			}
 			
 			FileInfo[] file = d.GetFiles();
+			campaign.Creatures.Clear();
+			campaign.CreaturesLists.Clear();
+			campaign.BandModels.Clear();
+			campaign.EncounterGroups.Clear();
 			
 			foreach (FileInfo f in file) {
 				string name = f.Name;

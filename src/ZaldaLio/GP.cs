@@ -83,8 +83,8 @@ namespace ZaldaLio
 		public void ReadLinks(string line)
 		{
 			List<string> w = sr.WordsFromLine(line);
-			foreach(string b in w){
-				// The words include the first one, which WriteLinks writes as this point's own ID.
+			foreach(string b in w.Skip(1)){
+				// The first word, which WriteLinks writes as this point's own ID, is skipped.
 				links.Add(new Link(GD.GetGP(GD.map, b)));
 			}
 		}
@@ -194,13 +194,12 @@ namespace ZaldaLio
 								Vector2 sp = mt.srndV2(pos, r2, r1);
 								float dsa = mt.srndf(rima, rioma);
 								float dsc = mt.srndf(rims, rioms);
-								if(word.Contains("#unit")){
+								if(word.Contains("#unit") && !word.Contains("#unitflat")){
 									string unitid = word.Replace("#unit_", string.Empty);
 									Unit newunit = GD.map.PlaceUnit(unitid, mt.srnd(0, 100000), sp, mt.srnd(0, 359));
 								}
-								// The "#unit" test above also matches "#unitflat" words. Those
-								// words then also go through the unconditional placement with an
-								// id left unstripped.
+								// The "#unit" test above excludes "#unitflat" words, so those
+								// words are placed only here.
 								if(word.Contains("#unitflat")){
 									string unitid = word.Replace("#unitflat_", string.Empty);
 									// Places the unit only where the slope is below 0.4.
@@ -401,9 +400,9 @@ namespace ZaldaLio
 				}
 				// Steps from pos toward list[i] by adv each pass, adding every step, until pos
 				// equals list[i] exactly. This assumes mt.MovePoint lands exactly on the target;
-				// if adv is zero (sz of 0 in TraceRoad), this never ends.
+				// if adv is zero (sz of 0 in TraceRoad), pos moves straight to list[i].
 				do{
-					pos = mt.MovePoint(pos, list[i], adv);
+					pos = adv > 0 ? mt.MovePoint(pos, list[i], adv) : list[i];
 					ret.Add(pos);
 				}while(pos != list[i]);
 			}while(done == false);

@@ -220,8 +220,7 @@ namespace ZaldaLio
 
 		/// <summary>
 		/// Rebuilds button labels and visibility from the model. Slots past the item count are
-		/// hidden. A 16th item would index past the 15 created buttons, and a 21st item would go
-		/// past the array.
+		/// hidden; items past the 15 created buttons are not listed.
 		/// </summary>
 		public static void Update()
 		{
@@ -242,6 +241,7 @@ namespace ZaldaLio
 				qty = 0;
 				foreach (GPType gp in EA.CurGPlist.GPTypes)
 				{
+					if (qty >= 15) break;
 					butGP[qty].text = gp.Name;
 					butGP[qty].ForceInvisible = false;
 					qty++;
@@ -258,6 +258,7 @@ namespace ZaldaLio
 			// Lists are always shown, even when no list is selected.
 			foreach (GPList list in GD.GPLists)
 			{
+				if (qty >= 15) break;
 				butList[qty].text = list.Name;
 				butList[qty].ForceInvisible = false;
 				qty++;

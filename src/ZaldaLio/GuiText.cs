@@ -162,8 +162,8 @@ namespace ZaldaLio
 			label.maxlines = size.y/LineSize;
 			label.Update();
 						
-			// Hover and press tinting only apply to texts marked as buttons; the tint is added
-			// after label.Update, so it lasts until the next refresh.
+			// Hover and press tinting only apply to texts marked as buttons; the tint is pushed
+			// with a second label.Update, so it lasts until the next refresh.
 			if(clickable && gui.TextOver == ID && button)
 			{
 				label.TextColor = color + col.lighten;
@@ -179,6 +179,7 @@ namespace ZaldaLio
 				{
 					label.TextColor = color - col.lighten;
 				}
+				label.Update();
 				
 			}
 		}

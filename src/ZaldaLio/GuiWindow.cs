@@ -372,7 +372,8 @@ namespace ZaldaLio
 
         public void init()
         {
-            ScreenPos = win.pos + pos;
+            if (win != null)
+                ScreenPos = win.pos + pos;
 
             GO.transform.localPosition = new Vector3(ScreenPos.x, -ScreenPos.y, -ScreenPos.z);
             GO.GetComponent<UITexture>().SetDimensions(size.x, size.y);
@@ -403,7 +404,8 @@ namespace ZaldaLio
             if (Visible == false)
                 return;
 
-            ScreenPos = win.pos + pos;
+            if (win != null)
+                ScreenPos = win.pos + pos;
 
             GO.transform.localPosition = new Vector3(ScreenPos.x, -ScreenPos.y, -ScreenPos.z);
             GO.GetComponent<UITexture>().SetDimensions(size.x, size.y);
@@ -906,8 +908,8 @@ namespace ZaldaLio
             if (spl != null)
             {
                 text = spl.ShownName;
-                color = spl.colorspell.BackColor;
-                TextColor = spl.colorspell.TextColor;
+                color = spl.colorspell != null ? spl.colorspell.BackColor : col.black;
+                TextColor = spl.colorspell != null ? spl.colorspell.TextColor : col.lightgrey;
             }
             // With no spell given, the button shows the "Select" placeholder in black and light
             // grey.
@@ -951,7 +953,7 @@ namespace ZaldaLio
             label.fontSize = 15;
             label.width = 58;
 
-            text = "Text";
+            this.text = text;
             SetColor(bg);
             TextColor = txt;
         }
@@ -1130,6 +1132,7 @@ namespace ZaldaLio
             input = GO.transform.GetComponent<UIInput>();
             input.selectAllTextOnFocus = false;
             label = GO.transform.Find("Label").GetComponent<UILabel>();
+            label.fontSize = fontsz;
             // The depth is taken straight from win.pos.z, so these constructors need a window. The
             // background is drawn 2 deeper than the label.
             label.depth = (int)win.pos.z + (int)pos.z;

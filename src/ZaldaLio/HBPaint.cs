@@ -40,8 +40,9 @@ namespace ZaldaLio
                     break;
                 }
 
-                // Empty lines skip the header test and are handed to the current section as
-                // values.
+                // Empty lines carry no value and are skipped.
+                if (line.Count() == 0)
+                    continue;
                 if (line.Count() > 0)
                     if (line[0] == '*')
                     {
@@ -183,6 +184,7 @@ namespace ZaldaLio
         public void Redraw()
         {
             GameObject.Destroy(GO);
+            GO = null;
             Draw();
         }
 

@@ -45,7 +45,7 @@ namespace ZaldaLio {
 				if (line.Count() > 0 && line.Contains("**")) {
 					mode = line.Replace("**", string.Empty);
 				}
-				else {
+				if (!line.Contains("**") || mode == "InteriorType") {
 					
 					if (mode == "ID")							ID = line;			
 					
@@ -64,6 +64,7 @@ namespace ZaldaLio {
 						// parsing of the style continues.
 						add.Read(file);
 						Types.Add(add);
+						mode = string.Empty;
 						
 							
 							

@@ -169,8 +169,8 @@ namespace ZaldaLio
 		}
 		
 		/// <summary>
-		/// All three lists share the 40 entry slots; more than 39 quests in total overflow the
-		/// array.
+		/// All three lists share the 40 entry slots; quests beyond the last slot are not
+		/// listed.
 		/// </summary>
 		public static void ListQuests()
 		{
@@ -183,6 +183,7 @@ namespace ZaldaLio
 			int count = 0;
 			foreach(string Q in party.QuestsList)
 			{
+				if(count >= EntryList.Length) break;
 				
 				Quest quest = GD.GetQuest(Q);
 				EntryList[count].text = quest.Name;
@@ -194,6 +195,7 @@ namespace ZaldaLio
 			
 			foreach(string Q in party.QuestsCompletedList)
 			{
+				if(count >= EntryList.Length) break;
 				Quest quest = GD.GetQuest(Q);
 				EntryList[count].text = quest.Name;
 				EntryList[count].color = col.orange;
@@ -206,6 +208,7 @@ namespace ZaldaLio
 			
 			foreach(string Q in party.QuestsOverList)
 			{
+				if(count >= EntryList.Length) break;
 				Quest quest = GD.GetQuest(Q);
 				EntryList[count].text = quest.Name;
 				EntryList[count].color = col.alphagrey;

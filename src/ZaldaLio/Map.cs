@@ -266,8 +266,11 @@ namespace ZaldaLio {
 
                 GD.MakeKillsListForLocations();
 
-                WWW imageLoader = new WWW("file://" + Dir.SCENARIO + GD.map.ID + ".png");
-                MinimapWin.ChangeMapImage(imageLoader.texture);
+                using (WWW imageLoader = new WWW("file://" + Dir.SCENARIO + GD.map.ID + ".png"))
+                {
+                    while (!imageLoader.isDone) { }
+                    MinimapWin.ChangeMapImage(imageLoader.texture);
+                }
 
                 // A fresh 128x128 texture wipes the exploration mask before the party's explored
                 // data is read back onto it.
@@ -617,12 +620,15 @@ namespace ZaldaLio {
             }
 
             string pathToFile = "file://" + Dir.SCENARIO + ID + ".png";
-            WWW www = new WWW(pathToFile);
-            if (www != null)
+            using (WWW www = new WWW(pathToFile))
             {
-                MapTexture = www.texture;
-                mt.d("Loaded " + Name + "    " + ID);
-            }            
+                while (!www.isDone) { }
+                if (www != null)
+                {
+                    MapTexture = www.texture;
+                    mt.d("Loaded " + Name + "    " + ID);
+                }
+            }
         }
         #endregion
         
@@ -1155,8 +1161,8 @@ namespace ZaldaLio {
         {
             if (g == null || g.BandModels.Count == 0) { return null; }
             BandModel bm = GD.GetBandModel(g.SelectRandomBandModel(lv));
-            // BandModel.SelectCreatureID never ends with fewer than two creature kinds.
-            if (bm == null || bm.Creatures.Count < 2) { return null; }
+            // A model with no creature kinds makes no band.
+            if (bm == null || bm.Creatures.Count == 0) { return null; }
             Band b = bm.GenerateBand(lv);
             if (b.LeaderID == null && b.creIDs.Count == 0) { return null; }
             b.pos = p;
@@ -1281,9 +1287,9 @@ namespace ZaldaLio {
             //Set Subsequent level ranges.
             float lv1 = 0;
             foreach (Band b in Bands) { lv1 += b.GetLevel(); }
-            // With no bands, the float division gives NaN, and the int casts below turn it into an
-            // undefined level.
-            lv1 /= Bands.Count;
+            // With no bands, the division is skipped and the level range falls back to the reset
+            // values below.
+            if (Bands.Count > 0) { lv1 /= Bands.Count; }
             
             foreach (Band b in Bands)
             {
@@ -1291,14 +1297,14 @@ namespace ZaldaLio {
                 if (lv < minlv) { minlv = lv; }
                 if (lv > maxlv) { maxlv = lv; }
             }
-            // These reset the 1000 and -100 sentinels when no band was seen; the values are not
-            // used for MinLevel or MaxLevel after this.
+            // These reset the 1000 and -100 sentinels when no band was seen; the values are used
+            // for MinLevel and MaxLevel only when there are no bands.
             if (minlv == 1000) { minlv = 0; }
             if (maxlv == -100) { maxlv = 1; }
             // The level range spans the average band level and the level below it, e.g. an average
             // of 6.7 gives MinLevel 5 and MaxLevel 6.
-            MinLevel = (int)lv1 - 1;
-            MaxLevel = (int)lv1;
+            MinLevel = Bands.Count > 0 ? (int)lv1 - 1 : minlv;
+            MaxLevel = Bands.Count > 0 ? (int)lv1 : maxlv;
             NumEncounters = 5;
             guied.UpdateAll();
 

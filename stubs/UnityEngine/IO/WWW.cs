@@ -5,7 +5,7 @@ using System.IO;
 namespace UnityEngine
 {
 	// Every request is finished when it is made, so a coroutine yielding one resumes on the next frame.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		readonly byte[] data;
 
@@ -29,6 +29,15 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			data = new byte[0];
+		}
+
+		public bool isDone
+		{
+			get { return true; }
+		}
+
+		public void Dispose()
+		{
 		}
 
 		// A new texture on each read, as in Unity: the file's PNG, or a blank 2x2 texture when it is not one.

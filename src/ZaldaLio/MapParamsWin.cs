@@ -100,6 +100,7 @@ namespace ZaldaLio
 				// At most 12 presets can be shown, one per button.
 				foreach (MapParameters p in GD.MapParams)
 				{
+					if (n >= butMapParams.Length) { break; }
 					butMapParams[n].text = p.Name;
 					butMapParams[n].ForceInvisible = false;
 					n++;

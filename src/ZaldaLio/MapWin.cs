@@ -72,8 +72,9 @@ public static void CheckMouseClick ()
     // The world map lives 1000 units along -X and inside maps 2000 units along -X. The same camera
     // switches between the two by position alone.
     GlobalCamGO.transform.position = new Vector3(pcam.x, -500 , pcam.y) - new Vector3 (1000, 0, 0);
-    // Scrolling up lowers the orthographic size, which zooms in. No limit is applied.
-    szcam -= Input.GetAxis("Mouse ScrollWheel") * 10f;
+    // Scrolling up lowers the orthographic size, which zooms in. A step that would take the size to zero or below is ignored.
+    float nszcam = szcam - Input.GetAxis("Mouse ScrollWheel") * 10f;
+    if (nszcam > 0) szcam = nszcam;
     GlobalCam.orthographicSize = szcam;
    if (GD.GameMode == 1)
     {int i=0;

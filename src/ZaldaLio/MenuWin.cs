@@ -72,6 +72,8 @@ namespace ZaldaLio
 
 		public static void Update()
 		{
+			if (butLeaveAdventure == null)
+				return;
 			var x = GD.campaign.ExitAdventures;
 			butLeaveAdventure.clickable = x;
 			if (x)

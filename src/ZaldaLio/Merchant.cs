@@ -382,7 +382,7 @@ public class Merchant
 	 bool gotone=false;
 	 while (!gotone)
 	 {
-		 int pos=mt.rnd(1,100);
+		 int pos=mt.rnd(0,100);
 		 if (Equip[pos]!=null){
 			 Equip[pos]=null;
 			 gotone=true;

@@ -23,7 +23,7 @@ namespace ZaldaLio
 			BlockSight = sight;
 			pmGO = new GameObject();
 			pmGO.transform.position = pos;
-			pmGO.transform.eulerAngles = new Vector3(0,rot,0);
+			pmGO.transform.eulerAngles = new Vector3(0,0,rot);
 			Col2Dpf = pmGO.AddComponent<BoxCollider2D>();
 			Col2Dpf.size = size;
 			
@@ -31,7 +31,7 @@ namespace ZaldaLio
 				smGO = new GameObject();
 				smGO.layer = 1;
 				smGO.transform.position = pos;
-				smGO.transform.eulerAngles = new Vector3(0,rot,0);
+				smGO.transform.eulerAngles = new Vector3(0,0,rot);
 				Col2Dsight = smGO.AddComponent<BoxCollider2D>();
 				Col2Dsight.size = size;
 			}

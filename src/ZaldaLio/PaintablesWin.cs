@@ -99,11 +99,13 @@ namespace ZaldaLio
 
         public static void Update()
         {
-            // Labels every paintable but never clears ForceInvisible, so a slot hidden once stays
-            // hidden; more than 40 paintables overruns the array.
+            // Labels up to thirty paintables but never clears ForceInvisible, so a slot hidden once
+            // stays hidden.
             int i = 0;
             foreach (Paintable paint in GD.Paintables)
             {
+                if (i >= 30)
+                    break;
                 butPaintable[i].text = paint.Name;
                 i++;
             }

@@ -34,9 +34,9 @@ namespace ZaldaLio
             GO = (GameObject)GameObject.Instantiate(Resources.Load(name));
             FollowGO = go;
             GO.SetActive(active);
-            // Unlike the other constructor, no null check, so a null partApp reaches
-            // Resources.Load.
-            ApplyAppearance(partApp);
+            // Like the other constructor, a null partApp keeps the prefab's own material.
+            if (partApp != null)
+                ApplyAppearance(partApp);
 
             GD.DestroyList.Add(GO);
         }
@@ -163,10 +163,10 @@ namespace ZaldaLio
                     vg = new List<GameObject>();
                     GameObject go = GameObject.Instantiate<GameObject>(o);
                     vg.Add(go);
-                    // Set before parenting, so the offset is in world space and the object is not
-                    // centered on the actor.
-                    go.transform.localPosition = new Vector3();
+                    // Set after parenting, so the offset is relative to the actor and the object is
+                    // centered on it.
                     go.transform.parent = a.mainGO.transform;
+                    go.transform.localPosition = new Vector3();
                 }
             }
 
@@ -188,8 +188,8 @@ namespace ZaldaLio
                     vg = new List<GameObject>();
                     GameObject go = GameObject.Instantiate<GameObject>(o);
                     vg.Add(go);
-                    go.transform.localPosition = new Vector3();
                     go.transform.parent = p.GOproj.transform;
+                    go.transform.localPosition = new Vector3();
                 }
             }
 

@@ -16,8 +16,8 @@ namespace ZaldaLio
         static public GuiButton butNew;
 		static public GuiButton butSaveAll;
 		/// <summary>
-		/// Only slots 0 to 79 are created, in two columns of 38 and 42. More than 80 particles
-		/// would reach uncreated slots.
+		/// Only slots 0 to 79 are created, in two columns of 38 and 42; particles past 80 get no
+		/// button.
 		/// </summary>
 		static public GuiButton[] butParticles = new GuiButton[130];
 
@@ -328,12 +328,14 @@ namespace ZaldaLio
 			qty = 0;
 			foreach (Particles part in Particles.list)
 			{
+				if (qty >= 80) break;
 				if (input.mc1 && BOver == butParticles[qty].ID)
 				{
 					DestroyParticles();
 					CurParticle = part;
-					// CurUnit keeps its old value when the selected particle has no units.
+					// CurUnit is cleared when the selected particle has no units.
 					if (part.units.Count > 0) CurUnit = part.units[0];
+					else CurUnit = null;
 					MakeParticles();
 					oldname = part.Name;
 					Update();					
@@ -360,6 +362,7 @@ namespace ZaldaLio
 				qty = 0;
 				foreach (PUnit unit in CurParticle.units)
 				{
+					if (qty >= 13) break;
 					if (input.mc1 && BOver == butUnit[qty].ID)
 					{
 						CurUnit = unit;
@@ -453,8 +456,6 @@ namespace ZaldaLio
 					}
 					if (input.mc1 && BOver == butCopyFirstColor.ID) 
 					{
-						// This assigns the first unit's colour object itself, not a copy, so the
-						// two units share it afterwards.
 						CurUnit.color = CurParticle.units[0].color;
 						AssignColor(input.shift);
 						Update();
@@ -573,8 +574,6 @@ namespace ZaldaLio
 				foreach (PUnit u in CurParticle.units)
 				{
 					float a = u.color.a;
-					// This assigns the same colour object, so setting the alpha on the next line
-					// also changes CurUnit.color.a and the colours of the other units.
 					u.color = CurUnit.color;
 					u.color.a = a;
 					u.mat.SetColor("_TintColor", u.color.GetColor());
@@ -623,13 +622,14 @@ namespace ZaldaLio
 
 		public static void Update()
 		{
-			// The type highlight loop below walks the full ED.PartGOList, not the current style's
-			// list, so its indices match butTypes only if the two lists line up.
-			List<string> gos = ED.PartGOList;
+			// The type highlight loop below walks the current style's list, so its indices match
+			// butTypes.
+			List<string> gos = GetTypList();
 			int Qty = 0;
 			
 			foreach (Particles part in Particles.list)
 			{
+				if (Qty >= 80) break;
 				butParticles[Qty].text = part.Name;
 				butParticles[Qty].ForceInvisible = false;
 				Qty++;
@@ -678,6 +678,7 @@ namespace ZaldaLio
 			Qty = 0;
 			foreach (Particles part in Particles.list)
 			{
+				if (Qty >= 80) break;
 				if (CurParticle == part)
 					butParticles[Qty].TextColor = col.red;
 				else
@@ -690,6 +691,7 @@ namespace ZaldaLio
 				Qty = 0;
 				foreach (PUnit unit in CurParticle.units)
 				{
+					if (Qty >= 13) break;
 					butUnit[Qty].text = unit.GOName;
 					butUnit[Qty].ForceInvisible = false;
 					Qty++;
@@ -703,6 +705,7 @@ namespace ZaldaLio
 					Qty = 0;
 					foreach (PUnit unit in CurParticle.units)
 					{
+						if (Qty >= 13) break;
 						if (CurUnit == unit)
 							butUnit[Qty].TextColor = col.red;
 						else

@@ -202,13 +202,15 @@ namespace ZaldaLio
 				TraitsNum1[c,s].Update();
 			}
 			int s1 = 1;
-			// No cap of eight here, unlike Update(); more than eight skills would index past the
-			// row arrays.
+			// As in Update(), only the first eight skills fit on a card.
 			foreach (Skill Sk in a.SkillList)
 			{
-				Skill1[c,s1].text = a.pc.SkillList[s1-1].Name;
-				SkillNum1[c,s1].text = a.pc.SkillList[s1-1].Level.ToString();
-				s1++;
+				if (s1<=8)
+				{
+					Skill1[c,s1].text = a.pc.SkillList[s1-1].Name;
+					SkillNum1[c,s1].text = a.pc.SkillList[s1-1].Level.ToString();
+					s1++;
+				}
 			}
 			for (int s=s1;s<=8;s++)
 			{

@@ -735,9 +735,9 @@ win[temp].visible=Shown;
 
 
 							// The cast needs the hero alive, enough EP, the cooldown over and not
-							// stunned; the else branch reports the first reason that fails, in
-							// this order.
-							if (ch1.Dead == false && ch1.EP >= ch1.GetEPcost(local_spell) && ch1.SlotTime[j + 1] <= 0 && ch1.CheckEffect("Stunned", 0) == null)
+							// stunned or provoked; the else branch reports the first reason that
+							// fails, in this order.
+							if (ch1.Dead == false && ch1.EP >= ch1.GetEPcost(local_spell) && ch1.SlotTime[j + 1] <= 0 && ch1.CheckEffect("Stunned", 0) == null && ch1.CheckEffect("Provoked", 0) == null)
 							{
 
 

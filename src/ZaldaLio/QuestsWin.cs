@@ -313,9 +313,11 @@ public static class QuestsWin
 			MakeVisible(true);
 			
 			b = 0;
-			// More than 23 quests would reach buttons that init never created.
+			// Only the first 23 quests have list buttons created by init.
 			foreach (Quest q in GD.adventure.Quests)
 			{
+				if (b >= 23)
+					break;
 				butQuest[b].text = q.Name;
 				butQuest[b].ForceInvisible = false;
 				b++;
@@ -340,11 +342,14 @@ public static class QuestsWin
 					inpButtonText.SetText(s.ButtonText);
 					txtobjID.text = "Object ID : "+s.ObjectID;
 					
-					// A null IconName leaves the input holding the previous script's icon, which
-					// CheckMouseClick then writes into this script on the next pass.
+					// A null IconName clears the input.
 					if (s.IconName != null)
 					{
 						inpIcon.SetText(s.IconName);
+					}
+					else
+					{
+						inpIcon.SetText(string.Empty);
 					}
 					
 					inpConditions.SetText(s.Conditions);

@@ -130,7 +130,7 @@ public class Reward
 		for(int y=0;y<line.Count();y++)
 		{
 			if(sr.FirstWord(line[y])=="Silver")
-			{GD.CurrentReward.Silver+=(int)mt.GetNum(sr.Word(line[y],2));
+			{Silver+=(int)mt.GetNum(sr.Word(line[y],2));
 
 			}else
 			{
@@ -184,6 +184,7 @@ public class Reward
 	{
 		equip e = party.inventory[pos];
 		party.inventory[pos]=null;
+		if(e!=null){AddEquipment(e,-1);}
 		InventoryWin.Update();
 		TreasureWin.Update();
 	}

@@ -205,7 +205,7 @@ namespace ZaldaLio
 				// Camera has been used on this step.
 				if (input.mc2 && butover == butPlaceCamera.ID)
 				{
-					scn.CurStep.campos.Place();
+					if (scn.CurStep.campos != null) scn.CurStep.campos.Place();
 				}
 				
 				if (input.mc1 && butover == butAddCreature.ID)
@@ -238,7 +238,7 @@ namespace ZaldaLio
 						scn.OpenStep(i);
 						// Shift-clicking a step also moves the camera to that step's stored
 						// position, which requires campos to be set.
-						if (input.shift) scn.CurStep.campos.Place();
+						if (input.shift && scn.CurStep.campos != null) scn.CurStep.campos.Place();
 						Update ();
 					}
 				}
@@ -342,10 +342,11 @@ namespace ZaldaLio
 			
 			// Scenes
 			int i = 0;
-			// Scenes beyond 14 would overrun the created buttons; the same holds for 12
-			// characters, 26 steps, 10 talks and 30 groups or creatures.
+			// Scenes past 14, steps past 26, talks past 10 and groups or creatures past 30 get no
+			// button; more than 12 characters would overrun the created buttons.
 			foreach (Scene scene in GD.adventure.Scenes)
 			{
+				if (i >= 14) break;
 				butScene[i].text = scene.Name;
 				butScene[i].ForceInvisible = false;
 				i++;
@@ -369,6 +370,7 @@ namespace ZaldaLio
 				i = 0;
 				foreach (SceneStep s in scn.CurScene.Steps)
 				{
+					if (i >= 26) break;
 					butStep[i].ForceInvisible = false;
 					i ++;
 				}
@@ -416,6 +418,7 @@ namespace ZaldaLio
 				i = 0;
 				foreach (Talk t in scn.CurStep.talks)
 				{
+					if (i >= 10) break;
 					if (t.chr != null) {butTalk[i].text = t.chr.Name; butTalk[i].ForceInvisible = false; i ++;}
 					else {butTalk[i].text = "Narrator"; butTalk[i].ForceInvisible = false; i ++;}
 				}
@@ -433,6 +436,7 @@ namespace ZaldaLio
 				i = 0;
 				foreach (CreaturesList list in GD.campaign.CreaturesLists)
 				{
+					if (i >= 30) break;
 					butCreList[i].text = list.Name;
 					butCreList[i].ForceInvisible = false;
 					i ++;
@@ -444,6 +448,7 @@ namespace ZaldaLio
 				{
 					foreach (string creaturesID in CurCreaturesList.CreaturesID)
 					{
+						if (i >= 30) break;
 						butCreatures[i].text = GD.GetCreature(creaturesID).Name;
 						butCreatures[i].ForceInvisible = false;
 						i ++;

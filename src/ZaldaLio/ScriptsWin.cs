@@ -173,7 +173,10 @@ public static class ScriptsWin
 			if (mo == chkShowDisabled.ID || to == txtShowDisabled.ID)
 			{
 				ShowDisabled = !ShowDisabled;
-				ListScriptsFromTag(CurrentTag);
+				if (CurrentTag != null)
+					ListScriptsFromTag(CurrentTag);
+				else
+					ScriptsWin.Update();
 			}
 		}
 		
@@ -367,9 +370,11 @@ public static class ScriptsWin
 			MakeVisible(true);
 			
 			b = 0;
-			// More than 70 filtered scripts would reach buttons that init never created.
+			// Only the first 70 filtered scripts get buttons, as init creates no more.
 			foreach (Script script in TagScripts)
 			{
+				if (b >= 70)
+					break;
 				butScript[b].text = script.Name;
 				butScript[b].ForceInvisible = false;
 				b++;
@@ -391,11 +396,14 @@ public static class ScriptsWin
 				txtobjID.text = "Object ID : "+s.ObjectID;
 				txtmapID.text = "Map ID : "+s.MapID;
 
-				// A null IconName leaves the previous script's icon in the input, which is then
-				// written back into this script.
+				// A null IconName clears the input.
 				if (s.IconName != null)
 				{
 					inpIcon.SetText(s.IconName);
+				}
+				else
+				{
+					inpIcon.SetText(string.Empty);
 				}
 
 				inpConditions.SetText(s.Conditions);

@@ -582,9 +582,8 @@ namespace ZaldaLio
 			streamWriter.WriteLine("*Tier");
 			streamWriter.WriteLine(Tier);
 			streamWriter.WriteLine("*colorspell.ID");
-			// colorspell.ID is read without a null check, so a spell with no color section throws
-			// here.
-			streamWriter.WriteLine(colorspell.ID);
+			// A spell without a color writes an empty ID, which reads back as none.
+			streamWriter.WriteLine(colorspell != null ? colorspell.ID : string.Empty);
 			// Only the kept trait lines are written back, so traits filtered out by the loader
 			// disappear from the file after a save.
 			streamWriter.WriteLine("*Caract");

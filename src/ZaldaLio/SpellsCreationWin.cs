@@ -287,10 +287,12 @@ public static class SpellsCreationWin
 		foreach(Class charclass in GD.charclass)
         {
 			int i = 0;
-			// i counts every spell, but Update only assigns SpellForButton for spells in visible
-			// tiers, so with a tier hidden the later slots here can point to stale spells.
+			// i counts only spells in visible tiers, matching the slots Update assigns in
+			// SpellForButton.
 			foreach (Spell spell in charclass.spells)
             {
+				if (spell == null || !ViewTier[spell.Tier] || i >= 30)
+					continue;
 				if (input.mc1 && buttonOver == butSpell[j,i].ID)
 				{
 					if (!input.ctrl && !input.alt)
@@ -324,7 +326,7 @@ public static class SpellsCreationWin
             }
 			// After the loop i is the slot just past the last spell, where Update draws the "New"
 			// button.
-			if (input.mc1 && buttonOver == butSpell[j,i].ID)
+			if (i < 30 && input.mc1 && buttonOver == butSpell[j,i].ID)
 			{
 				CurSpell = new Spell();
 				CurSpell.Class = charclass.Name;
@@ -376,6 +378,8 @@ public static class SpellsCreationWin
 			string toRemove = null;
 			foreach (string line in CurSpell.Caract)
 			{
+				if (j >= 12)
+					break;
 				if (input.mc1 && buttonOver == butSelectLine[j].ID)
 				{
 					CurCaract = null;
@@ -414,15 +418,15 @@ public static class SpellsCreationWin
 			j = 0;
 			foreach (string caract in CarList)
 			{
-					// Shift+click replaces the selected line with the bare prefix, creating line 0
-					// first when none is selected; a plain click appends a new line and selects
-					// it.
+					// Shift+click replaces the selected line with the bare prefix, adding a new
+					// last line first when none is selected; a plain click appends a new line and
+					// selects it.
 					if (input.shift && input.mc1 && buttonOver == butCaract[j].ID)
 					{
 						if (CurLineNum < 0)
 						{
 							CurSpell.Caract.Add("");
-							CurLineNum = 0;
+							CurLineNum = CurSpell.Caract.Count - 1;
 						}
 						CurCaract = butCaract[j].text;
 						DisplayList(MakeList(CurCaract));
@@ -453,7 +457,7 @@ public static class SpellsCreationWin
 			// relies on CurLineNum and CurCaract having been set by a prefix click.
 			for (int i=0;i<70;i++)
 			{
-				if (input.mc1 && buttonOver == butChoice[i].ID)
+				if (CurLineNum >= 0 && input.mc1 && buttonOver == butChoice[i].ID)
 				{
 					CurSpell.Caract[CurLineNum] = CurCaract + butChoice[i].text;
 					Update();
@@ -541,6 +545,8 @@ public static class SpellsCreationWin
 		j = 0;
 		foreach (ColorSpell colorspell in ColorSpell.list)
 		{
+			if (j >= 40)
+				break;
 			// Picking a swatch copies its values into the working scheme rather than sharing the
 			// object, so slider edits stay local until Assign.
 			if (input.mc1 && buttonOver == butColors[j].ID)
@@ -581,6 +587,8 @@ public static class SpellsCreationWin
 			butSelectLine[j].ForceInvisible = false;
 			foreach (string line in spl.Caract)
 			{
+				if (j >= 12)
+					break;
 				txtLine[j].text = line;
 				txtLine[j].ForceInvisible = false;
 				butSelectLine[j].ForceInvisible = false;
@@ -621,7 +629,7 @@ public static class SpellsCreationWin
 			{
 				// Visible spells are packed into consecutive slots, so slot numbers shift whenever
 				// the tier filter changes.
-				if (spell != null && ViewTier[spell.Tier])
+				if (spell != null && ViewTier[spell.Tier] && i < 30)
 				{
 					butSpell[k,i].SpellButtonSmall(spell,true);
 					SpellForButton[k,i] = spell;
@@ -630,10 +638,13 @@ public static class SpellsCreationWin
 			}
 			// The slot after the last visible spell always becomes the "New" button, so 29 visible
 			// spells fill a row.
-			butSpell[k,i].text = "New";
-			butSpell[k,i].SetColor(col.brown);
-			butSpell[k,i].TextColor = col.yellow;
-			butSpell[k,i].ForceInvisible = false;
+			if (i < 30)
+			{
+				butSpell[k,i].text = "New";
+				butSpell[k,i].SetColor(col.brown);
+				butSpell[k,i].TextColor = col.yellow;
+				butSpell[k,i].ForceInvisible = false;
+			}
 			for (int j=i+1;j<30;j++)
 			{
 				butSpell[k,j].EmptySpell();
@@ -682,6 +693,8 @@ public static class SpellsCreationWin
 		k = 0;
 		foreach (ColorSpell colorspell in ColorSpell.list)
 		{
+			if (k >= 40)
+				break;
 			butColors[k].SpellButtonSim("Text",colorspell.BackColor,colorspell.TextColor);
 			k++;
 		}

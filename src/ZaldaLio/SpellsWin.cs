@@ -160,10 +160,9 @@ namespace ZaldaLio
 
         public static bool Visible()
         {
-            // Visibility is read from the second window only. Win[0] is not checked because the
-            // shown code gives every open window the same flag, so with one character Win[1] is
-            // hidden and this reports false.
-            return Win[1].visible;
+            // Visibility is read from the first window only. The shown code gives every open
+            // window the same flag, and Win[0] is open whenever the party has a character.
+            return Win[0].visible;
         }
         public static void MakeVisible(bool vis)
         {

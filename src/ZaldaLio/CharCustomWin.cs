@@ -225,10 +225,9 @@ namespace ZaldaLio
         {
             if (!Win.visible)
                 return;
-            // CheckMouseClick does not test this for null; each setter below assumes a selected
-            // member when its button matches.
+            // Clicks are ignored while no member is selected.
             Actor a = party.FirstSelected();
-            if (input.mc1)
+            if (input.mc1 && a != null)
             {
                 string s = gui.ButtonOver;
                 string t = gui.TextOver;

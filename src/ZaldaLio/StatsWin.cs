@@ -172,8 +172,8 @@ namespace ZaldaLio
 		
 		/// <summary>
 		/// Called each frame while the window may be open. It first syncs the name and selection,
-		/// then handles clicks, then sets hover help. A null selection is not checked here, so a
-		/// character must be selected.
+		/// then handles clicks, then sets hover help. With no character selected it returns right
+		/// after the refresh.
 		/// </summary>
 		public static void CheckMouseClick()
 		{
@@ -189,6 +189,7 @@ namespace ZaldaLio
 			// If the selection changed since the last refresh, refresh first so that the widgets
 			// and prevActor match the actor the clicks below will act on.
 			if (actor!=prevActor) {Update();}
+			if (actor==null) {return;}
 			
 			// The input box text is written back into the character's name on every call. When it
 			// differs from the previous name, the labels are refreshed at once.

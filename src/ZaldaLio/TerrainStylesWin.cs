@@ -209,6 +209,12 @@ namespace ZaldaLio
                 TerrainStyle nts = new TerrainStyle(false);
                 GD.map.MP.TerStyles.Add(nts);
                 EA.curTS = nts;
+                TerLayerToChange = -1;
+                VegLayerToChange = -1;
+                VegSpotToChange = -1;
+                EA.TerLayerMod = null;
+                EA.VegLayerMod = null;
+                EA.VegSpotMod = null;
                 Update();
             }
             if (input.mc1 && newOver == butSave.ID)
@@ -229,6 +235,12 @@ namespace ZaldaLio
                     // The button index equals the list index only while TerStyles holds no nulls,
                     // because Update skips null styles when it fills the buttons.
                     EA.curTS = GD.map.MP.TerStyles[i];
+                    TerLayerToChange = -1;
+                    VegLayerToChange = -1;
+                    VegSpotToChange = -1;
+                    EA.TerLayerMod = null;
+                    EA.VegLayerMod = null;
+                    EA.VegSpotMod = null;
                     Update();
                 }
             // Stops at 8 layers because only 8 thumbnails exist to display them.
@@ -257,9 +269,16 @@ namespace ZaldaLio
                 }
                 if (input.mc2 && newImgOver == imgTerLayers[i].ID)
                 {
-                    // A right click removes the layer. TerLayerToChange is not adjusted, so a
-                    // later texture change targets whatever layer now sits at that index.
+                    // A right click removes the layer. TerLayerToChange is cleared if it pointed
+                    // at that layer, and shifted down if it pointed past it.
                     EA.curTS.TerLayers.RemoveAt(i);
+                    if (i == TerLayerToChange)
+                    {
+                        TerLayerToChange = -1;
+                        EA.TerLayerMod = null;
+                    }
+                    else if (i < TerLayerToChange)
+                        TerLayerToChange--;
                     Update();
                 }
             }
@@ -300,6 +319,13 @@ namespace ZaldaLio
                 if (input.mc2 && newImgOver == imgVegLayers[i].ID)
                 {
                     EA.curTS.VegLayers.RemoveAt(i);
+                    if (i == VegLayerToChange)
+                    {
+                        VegLayerToChange = -1;
+                        EA.VegLayerMod = null;
+                    }
+                    else if (i < VegLayerToChange)
+                        VegLayerToChange--;
                     Update();
                 }
             }
@@ -317,10 +343,17 @@ namespace ZaldaLio
                 if (input.mc2 && newImgOver == imgVegSpots[i].ID)
                 {
                     EA.curTS.VegSpots.RemoveAt(i);
+                    if (i == VegSpotToChange)
+                    {
+                        VegSpotToChange = -1;
+                        EA.VegSpotMod = null;
+                    }
+                    else if (i < VegSpotToChange)
+                        VegSpotToChange--;
                     Update();
                 }
             }
-            if (input.mc1 && newOver == butNewVegLayers.ID)
+            if (input.mc1 && newOver == butNewVegLayers.ID && EA.curTS.VegLayers.Count < 8)
             {                
                 TextureSelectWin.Request("NewVegetationTexture");
 
@@ -329,7 +362,7 @@ namespace ZaldaLio
             {
                 TextureSelectWin.Request("ChangeVegetationTexture");
             }
-            if (input.mc1 && newOver == butNewVegSpots.ID)
+            if (input.mc1 && newOver == butNewVegSpots.ID && EA.curTS.VegSpots.Count < 8)
             {
                 TextureSelectWin.Request("NewVegetationTexture2");
             }
@@ -468,7 +501,7 @@ namespace ZaldaLio
             if (GD.map == null) return;
             foreach (TerrainStyle ts in GD.map.MP.TerStyles)
             {
-                if (ts != null)
+                if (ts != null && i < 20)
                 {
                     butTerrainStyles[i].text = ts.Name;
                     butTerrainStyles[i].ForceInvisible = false;
@@ -485,6 +518,7 @@ namespace ZaldaLio
                 inpName.SetText(EA.curTS.Name);
                 txtTSVegDensity.text = "Veg. Density :" + EA.curTS.VegDensity.ToString("0.00");
                 slidTSVegDensity.value = EA.curTS.VegDensity;
+                slidTSVegDensity.ForceInvisible = false;
                 i = 0;
                 foreach (TerrainLayer tl in EA.curTS.TerLayers)
                 {
@@ -535,6 +569,7 @@ namespace ZaldaLio
                 }
                 butNewVegLayers.ForceInvisible = true;
                 butNewTerLayers.ForceInvisible = true;
+                butNewVegSpots.ForceInvisible = true;
                 slidTSVegDensity.ForceInvisible = true;
             }
 

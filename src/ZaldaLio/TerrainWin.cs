@@ -212,7 +212,7 @@ namespace ZaldaLio
 			int k = 0;
 			foreach(var b in GD.BrushList)
 			{
-				if (b.Mode == EA.TerrainMode)
+				if (b.Mode == EA.TerrainMode && k < 10)
 				{
 					if (input.mc1)
 					{
@@ -308,7 +308,7 @@ namespace ZaldaLio
 			// Rows follow BrushList order filtered by mode, the same order CheckMouseClick walks.
 			foreach(var b in GD.BrushList)
 			{
-				if (b.Mode == EA.TerrainMode)
+				if (b.Mode == EA.TerrainMode && i < 10)
 				{
 					butBrush[i].text = b.Name;
 					butBrush[i].ForceInvisible = false;

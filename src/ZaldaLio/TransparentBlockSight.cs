@@ -13,6 +13,7 @@ namespace ZaldaLio
         public bool Transparent;
         public Color oldcolor;
         bool madeTransparent;
+        Color[] oldcolors;
         public float Darken = 0.3f;
         public float Alpha;
         public int Distance;
@@ -51,11 +52,13 @@ namespace ZaldaLio
 
         void MakeTransparent ()
         {
+            oldcolors = new Color[gameObject.GetComponent<Renderer>().materials.Length];
             for (int i = 0; i < gameObject.GetComponent<Renderer>().materials.Length; i++)
             {
-                // oldcolor is overwritten for each material, so only the last material's color is
-                // kept for restoring.
+                // oldcolor is overwritten for each material; each material's color is kept in
+                // oldcolors for restoring.
                 oldcolor = gameObject.GetComponent<Renderer>().materials[i].GetColor("_Color");
+                oldcolors[i] = oldcolor;
                 gameObject.GetComponent<Renderer>().materials[i].shader = Shader.Find("Transparent/Diffuse");
                 // Each channel drops by Darken but stays at least 0.1; with Darken 0.3 a red of
                 // 0.2 becomes 0.1, not -0.1.
@@ -71,7 +74,7 @@ namespace ZaldaLio
             for (int i = 0; i < gameObject.GetComponent<Renderer>().materials.Length; i++)
             {
                 gameObject.GetComponent<Renderer>().materials[i].shader = shaders [i];
-                gameObject.GetComponent<Renderer>().materials[i].SetColor("_Color", new Color(oldcolor.r, oldcolor.g, oldcolor.b, oldcolor.a));
+                gameObject.GetComponent<Renderer>().materials[i].SetColor("_Color", new Color(oldcolors[i].r, oldcolors[i].g, oldcolors[i].b, oldcolors[i].a));
             }
             madeTransparent = false;
         }

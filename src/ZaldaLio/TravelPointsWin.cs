@@ -276,6 +276,7 @@ namespace ZaldaLio
                 chkResurrect.CheckBox(EA.CurTrav.Resurrect);
                 chkSmall.CheckBox(EA.CurTrav.Small);
                 chkToInterior.CheckBox(EA.CurTrav.ToInterior);
+                chkAutoText.CheckBox(EA.CurTrav.AutoText);
   
             }
 

@@ -73,15 +73,15 @@ namespace ZaldaLio
             string ovslider = gui.SlidebarOver;
             string ovtext = gui.TextOver;
 
-            // These two slider handlers run before the null check below, so dragging them with no
-            // current treasure selected throws.
-            if (input.mb1 && ovslider == sldLevel.ID)
+            // These two slider handlers run before the block below and check for a current
+            // treasure themselves.
+            if (input.mb1 && ovslider == sldLevel.ID && EA.CurTreasure != null)
             {
                 EA.CurTreasure.level = (int)sldLevel.GetValueFromClick();
                 Update();
             }
 
-            if (input.mb1 && ovslider == sldSize.ID)
+            if (input.mb1 && ovslider == sldSize.ID && EA.CurTreasure != null)
             {
                 EA.CurTreasure.size = sldSize.GetValueFromClick();
                 Update();

@@ -132,7 +132,9 @@ namespace ZaldaLio
                                 }
                                 else if (R.Equip[i] != null)
                                 {
+                                    party.AddToInventory(party.dragequip, -1);
                                     party.dragequip = R.Equip[i];
+                                    R.Equip[i] = null;
                                 }
                             }
                     }

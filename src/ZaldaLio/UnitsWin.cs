@@ -94,8 +94,8 @@ namespace ZaldaLio
 			var butOver = gui.ButtonOver;
 			var textOver = gui.TextOver;
 
-			// Shared by both list loops below; only one of them runs per call, since the first
-			// sets CurUnitsList only after the second condition would have been checked.
+			// Shared by both list loops below; only one of them runs per call, since picking a
+			// list returns at once.
 			int i = 0;
 
 			// Refreshed every call so the labels follow LastUnitID and LastUnitName without a
@@ -192,13 +192,13 @@ namespace ZaldaLio
 						{
 							EA.CurUnitsList = list;
 							Update();
+							return;
 						}
 					}
 					i ++;
 				}
 			}
-			// Checked after the block above, so picking a list in this same call also runs this
-			// block for the new list with the same click.
+			// Checked after the block above; picking a list there returns before this block runs.
 			if (EA.CurUnitsList != null)
 			{
 				if (input.mc1)
@@ -207,6 +207,7 @@ namespace ZaldaLio
 					{
 						EA.CurUnitsList = null;
 						Update();
+						return;
 					}
 				}
 

@@ -50,8 +50,8 @@ namespace ZaldaLio
 
         public void Save()
         {
-            // Overwrites Profile.data every time. Load looks for Profile.txt first, so if an old
-            // Profile.txt exists, what is saved here is never read back.
+            // Overwrites Profile.data every time. Load looks for Profile.data first and reads an
+            // old Profile.txt only when no Profile.data exists.
             StreamWriter sw = new StreamWriter(Dir.DOCS + "Profile.data");
             sw.WriteLine("*UserID");
             sw.WriteLine(UserID);
@@ -104,8 +104,8 @@ namespace ZaldaLio
         public void Load()
         {
             string path = null;
-            if (File.Exists(Dir.DOCS + "Profile.txt")) path = Dir.DOCS + "Profile.txt";
-            else path = Dir.DOCS + "Profile.data";
+            if (File.Exists(Dir.DOCS + "Profile.data")) path = Dir.DOCS + "Profile.data";
+            else path = Dir.DOCS + "Profile.txt";
             string line;
             string section = string.Empty;
             if (File.Exists(path))

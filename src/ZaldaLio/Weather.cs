@@ -445,6 +445,7 @@ namespace ZaldaLio
                 // Checked after rain, so a storm can replace rain started in the same frame.
                 if (mt.rndf(3000) < time.AppSpeed * 1 * res)
                 {
+                    StopWeather(true);
                     curw = new weather("Storm");
                     changetime = 0;
                 }

@@ -112,9 +112,9 @@ namespace ZaldaLio {
 
 			// wall obstacle
 			if (ptyp == 1 || ptyp == 3) {
-				if (d == 0)
+				if (d == 0 || d == 2)
 					return new Obstacle(mt.V3toV2(GetPos()), new Vector2(0.5f,2) ,0,false);
-				else if (d == 1)
+				else if (d == 1 || d == 3)
 					return new Obstacle(mt.V3toV2(GetPos()),new Vector2(2,0.5f),0, true);
 			}
 			

@@ -207,6 +207,7 @@ namespace ZaldaLio
             QuestsCompletedList.Clear();
             QuestsOverList.Clear();
             AdventureJournal.Clear();
+            ObjectivesCompleted.Clear();
 
             if (!onlyadventure)
             {
@@ -341,9 +342,9 @@ namespace ZaldaLio
             string[] diskFiles = Directory.GetFiles(Dir.SAVES, "*.*");
             foreach (string a in diskFiles)
             {
-                // Every file whose name contains name is deleted, so a short name can remove other
-                // saves too.
-                if (a.Contains(name))
+                // Only this save's own files are deleted: <name>.party and its _ADV and _MAP files.
+                string f = Path.GetFileName(a);
+                if (f.StartsWith(name + ".") || f.StartsWith(name + "_ADV") || f.StartsWith(name + "_MAP"))
                 {
                     File.Delete(a);
                 }
@@ -620,6 +621,8 @@ namespace ZaldaLio
 
                     if (stage == "KnownCreatures") { if (!KnownCreatures.Contains(line)) KnownCreatures.Add(line); }
                     if (stage == "CampaignJournal") { if (!CampaignJournal.Contains(line)) CampaignJournal.Add(line); }
+                    if (stage == "AchievementsID") { if (!AchievementIDsDone.Contains(line)) AchievementIDsDone.Add(line); }
+                    if (stage == "AchievementsNames") { if (!AchievementsNames.Contains(line)) AchievementsNames.Add(line); }
 
                     ///////////////////////////  ADVENTURE STUFF
                     if (stage == "AdventureID") { AdventureID = line; }

@@ -82,7 +82,7 @@ namespace ZaldaLio
 			
 			for(int n = 1; n <= 11; n++)
 			{
-				Stat[n] = cre.StatTrain[n];
+				StatTrain[n] = cre.StatTrain[n];
 				Resist[n] = cre.ResistAdjust[n];
 			}
 			
@@ -151,9 +151,9 @@ namespace ZaldaLio
 				}
 				HairPart = "Hair " + hairs[Hair] + " Hair_" + hairs[Hair] + " " + mt.GetString(HairColor);
 				if(Female){
-					HeadPart = "Head Head0"+Head+" HeadM0"+Head+ " " + mt.GetString(SkinColor);
-				} else {
 					HeadPart = "Head Head0"+Head+" HeadF0"+Head+ " " + mt.GetString(SkinColor);
+				} else {
+					HeadPart = "Head Head0"+Head+" HeadM0"+Head+ " " + mt.GetString(SkinColor);
 				}
 				
 				//Man portrait parts
@@ -334,7 +334,10 @@ namespace ZaldaLio
 					End = true;
 					break;
 				}
-				// Empty lines are skipped entirely.
+				// Empty lines are skipped, except under SlotSpells where an empty line is an empty slot.
+				if(line.Count() == 0 && read == "SlotSpells"){
+					num++;
+				}
 				if(line.Count() > 0){
 					if(line[0] == '*'){
 						// Each tag resets num, so indexed values under a tag fill from index 1.
@@ -409,9 +412,9 @@ namespace ZaldaLio
 							CombatRank = mt.GetInt(line);
 						}
 						if(read == "SlotSpells"){
+							num++;
 							Spell spell = Spell.GetSpell(line);
 							if(spell != null){
-								num++;
 								if(line != string.Empty){
 									SlotSpell[num] = spell;
 								}

@@ -65,15 +65,7 @@ namespace ZaldaLio
 		{
 			List<Vector2> direct = new List<Vector2> { dest };
 			if (GD.map == null || GD.map.pathmap == null) return direct;
-			try
-			{
-				return pf.FindPath(pos, dest);
-			}
-			catch (System.NullReferenceException)
-			{
-				// pf gives up on a search it cannot expand (see pf.FindPath); go straight
-				return direct;
-			}
+			return pf.FindPath(pos, dest);
 		}
 
 		void FollowPath()

@@ -168,7 +168,7 @@ namespace ZaldaLio
         {
           // pos = center of square
 
-          var pos = new Vector2(i + sz * 0.5f, j + sz * 0.5f);
+          var pos = new Vector2(i + 0.5f, j + 0.5f);
 
           SquareBlocked[i, j]      = false;
           SquareSightBlocked[i, j] = false;
@@ -207,7 +207,7 @@ namespace ZaldaLio
           for(var j = 0; j < ter.hmax / sz; j++)
           {
             // pos = center of square
-            var pos = new Vector2(i + sz * 0.5f, j + sz * 0.5f);
+            var pos = new Vector2(i + 0.5f, j + 0.5f);
 
             float h = mt.HeightObj(pos * sz);
 
@@ -415,6 +415,13 @@ namespace ZaldaLio
           cur = next;
 
           // If nothing was picked, cur is null here.
+          if(cur == null)
+          {
+            RemoveFinalPoint(pathmap, fin);
+
+            return new List<Vector2>();
+          }
+
           openlist.Remove(cur);
           closedlist.Add(cur);
 

@@ -963,9 +963,8 @@ namespace ZaldaLio
 				num=0;
 
 				// If it can be put in bottom layer
-				if ( Paint[px,py,layer] > w )
+				if ( a >= w )
 				{
-					Paint[px,py,layer] -= w;
 					Paint[px,py,0] += w;
 				}
 				else

@@ -3,6 +3,7 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -373,6 +374,8 @@ namespace Tests
 			string list = File.ReadAllText(Path.Combine(data, camp + "Monsters.crelist"));
 			Assert.Contains("CRE900001", list);
 			Assert.Contains(ED.CurCreature.ID, list);
+			// Paste before any Copy leaves the stats as they are.
+			s.Do(Click(CreatureStatsWin.butPasteStats), "frames 1");
 			// X closes the creatures' windows.
 			s.Do(Click(CreaturesWin.butclose), "frames 1");
 			Assert.False(CreaturesWin.Visible() || CreatureStatsWin.Visible());
@@ -411,6 +414,15 @@ namespace Tests
 			Band band = GD.map.Bands.Single();
 			Assert.NotEmpty(band.creIDs);
 			Assert.Contains("**Band\n\n*ID\n" + band.ID + "\n*pos\n" + mt.GetString(mt.V3toV2(GD.cam.lookvec)) + "\n", MapFile().Replace("\r", ""));
+			// Pack renamed next moves its own file, not the one renamed before.
+			s.Do("click \"Pack\"").Do(Retype(BandModelWin.inpName, "Old Pack")).Do(Click(BandModelWin.butChangeName), "frames 1");
+			string camp = Path.Combine(data, "Gamedata/Campaigns/CAMP946216/");
+			Assert.True(File.Exists(camp + "Goblin Pack.bandmodel") && File.Exists(camp + "Old Pack.bandmodel"));
+			Assert.False(File.Exists(camp + "Pack.bandmodel"));
+			// A model of the wolf alone, with no leader, gives an example band.
+			s.Do("click \"New\"", Click(CharsWin.butX[1]));
+			Assert.True(Task.Run(() => s.Do("click \"Gen. Example\"", "frames 1")).Wait(30000));
+			Assert.Equal("Wolf", BandModelWin.txtExampleBand[0].text);
 			NoErrors();
 		}
 
@@ -423,6 +435,11 @@ namespace Tests
 			string group = File.ReadAllText(Path.Combine(data, "Gamedata/Campaigns/CAMP946216/Jungle Foes.encountergroup")).Replace("\r", "");
 			Assert.Contains("*Name\nJungle Foes\n*ID\n" + EA.CurEncounterGroup.ID + "\n*color\n" + mt.GetString(EA.CurEncounterGroup.color) + "\n", group);
 			Assert.Contains("*BandModels\nBNDMDL900001 10\n", group);
+			// Foes renamed next moves its own file, not the one renamed before.
+			s.Do("click \"Foes\"").Do(Retype(EncounterGroupsWin.inpName, "Old Foes")).Do(Click(EncounterGroupsWin.butChangeName), "frames 1");
+			string camp = Path.Combine(data, "Gamedata/Campaigns/CAMP946216/");
+			Assert.True(File.Exists(camp + "Jungle Foes.encountergroup") && File.Exists(camp + "Old Foes.encountergroup"));
+			Assert.False(File.Exists(camp + "Foes.encountergroup"));
 			NoErrors();
 		}
 
@@ -450,6 +467,10 @@ namespace Tests
 			Assert.Equal(6f, loc.size, 1);
 			Assert.Equal(GD.map.ID, loc.mapID);
 			Assert.Contains("**Locations 0\n" + loc.Write() + "\n", File.ReadAllText(Adventure("adventure.data")).Replace("\r", ""));
+			// A right click there takes this map's location away, not another map's at the same spot.
+			Location other = new Location(loc.pos, GD.map) { size = 6f, mapID = "MAP767001" };
+			s.Do(Ground("click", 0, 0) + " 1", "frames 1");
+			Assert.Equal(new[] { other }, GD.adventure.Locations.ToArray());
 			NoErrors();
 		}
 
@@ -500,6 +521,8 @@ namespace Tests
 			Assert.Contains("*ButtonText\nTalk\n", adv);
 			Assert.Contains("*MapID\n" + GD.map.ID + "\n", adv);
 			Assert.Contains("#talk Hello", adv);
+			// Show Disabled before any tag is picked.
+			s.Do("click \"Show Disabled\"", "frames 1");
 			NoErrors();
 		}
 
@@ -591,6 +614,8 @@ namespace Tests
 			string power = File.ReadAllText(Path.Combine(data, "Gamedata/Powers/" + GD.charclass[0].Name + "/Shield_Bash.power")).Replace("\r", "");
 			Assert.StartsWith("*Name\nShield_Bash\n*ShownName\nShield Bash\n*Tier\n", power);
 			Assert.Contains("A stunning blow.", power);
+			// SaveAll writes the colour schemes back under their names.
+			Assert.Contains("*Name\nSteel\n", File.ReadAllText(Path.Combine(data, "Gamedata/SpellColors.data")).Replace("\r", ""));
 			NoErrors();
 		}
 

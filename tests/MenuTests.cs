@@ -333,6 +333,8 @@ namespace Tests
 			a.wpn[2, 1] = new equip(AllEquipments.GetEquipmentModel("Dagger"), 0);
 			a.ring[1] = new equip(AllEquipments.GetEquipmentModel("Ring"), 2);
 			a.EquipWeapon(2);
+			// An empty slot between abilities keeps its place.
+			a.pc.SlotSpell[1] = null;
 			party.SaveChar(1);
 			party.LoadChar(2, "Kira");
 			Actor b = party.chars[1];
@@ -344,6 +346,8 @@ namespace Tests
 			Assert.Equal(a.pc.SlotSpell.Take(4), b.pc.SlotSpell.Take(4));
 			Assert.Equal(new object[] { a.pc.Female, a.pc.Hair, a.pc.size, a.pc.CombatRank }, new object[] { b.pc.Female, b.pc.Hair, b.pc.size, b.pc.CombatRank });
 			Assert.True(a.pc.HairColor == b.pc.HairColor && a.pc.SkinColor == b.pc.SkinColor);
+			// The head's material is the one of the character's sex, as the eyes' and the mouth's are.
+			Assert.Contains(b.pc.Female ? " HeadF0" : " HeadM0", string.Join("\n", b.pc.GetPartLines()));
 			Assert.Equal("Longbow", b.wpn[1, 1].model.Name);
 			Assert.Equal("Dagger", b.wpn[2, 1].model.Name);
 			Assert.Equal(2, b.UsedWeapon);
@@ -358,6 +362,7 @@ namespace Tests
 			party.Dif = 2;
 			party.Spd = 80;
 			party.WeatherActive = false;
+			party.AchievementsNames.Add("Road");
 			party.Save("Mine");
 			List<string> names = party.chars.Select(c => c.pc.Name + " " + c.wpn[1, 1].model.Name + " " + c.EquipedArmor.model.Name + " " + c.pc.SlotSpell[3].Name).ToList();
 			string[] inventory = party.inventory.Where(e => e != null).Select(e => e.model.Name + e.Number).ToArray();
@@ -375,6 +380,7 @@ namespace Tests
 			Assert.Equal(inventory, party.inventory.Where(e => e != null).Select(e => e.model.Name + e.Number));
 			Assert.Equal(new[] { 777, 2, 80 }, new[] { party.Silver, party.Dif, party.Spd });
 			Assert.False(party.WeatherActive);
+			Assert.Contains("Road", party.AchievementsNames);
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 	}

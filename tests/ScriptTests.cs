@@ -251,6 +251,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AClearedMapCountsOnceWhileItsAchievementWaitsOnALocation()
+		{
+			// Kill all on the map (no bands: cleared at once) and in the road (no bands: never cleared).
+			Scene s = Play(Data(Lines("", "**Achievement", "", "*Name", "Clean", "*NameShown", "Clean", "*SuccessMessage", "Clean!", "*XP", "10",
+				"*KillAll", "True", "*OneTime", "False", "*DontShow", "False", "*IDs", "MAP767001", "LOC900001", "*EndAchievement")));
+			s.Do("frames 300");
+			Assert.Equal(10f, party.chars[0].pc.XP);
+		}
+
+		[Fact]
 		public void SceneFromAScriptPlaysItsStepsAndGivesControlBack()
 		{
 			// Two steps: the elder greets at the start point, then walks on and the leader answers.

@@ -39,6 +39,15 @@ namespace Tests
 				Assert.True(Vector3.Distance(l0[i].position * keep, l1[i].position) < 1e-4f);
 				Assert.True(Vector3.Distance(emitter + (w0[i].position - emitter) * keep, w1[i].position) < 1e-4f);
 			}
+			// Under a moved parent, the world-space particles still close on the emitter where it stands.
+			GameObject pivot = new GameObject("Pivot");
+			pivot.transform.position = new Vector3(5f, 0f, 0f);
+			world.transform.parent = pivot.transform;
+			world.GetParticles(w0);
+			s.Do("frames 10");
+			world.GetParticles(w1);
+			for (int i = 0; i < 5; i++)
+				Assert.True(Vector3.Distance(emitter + (w0[i].position - emitter) * keep, w1[i].position) < 1e-4f);
 		}
 
 		[Fact]

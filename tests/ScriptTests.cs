@@ -1,4 +1,4 @@
-// Scripts, dialog, quests, achievements and cut-scenes in play (jobs-start-data.md §3.3, §3.4), on a test adventure
+// Scripts, dialog, quests, achievements and cut-scenes in play, on a test adventure
 // written into a copy of the data in place of ADV767786, the adventure "Start game" starts.
 using System;
 using System.IO;

@@ -31,6 +31,8 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			Vector3 o = ray.origin, d = ray.direction;
+			// A ray from a camera with no position (NaN) hits nothing, as in Unity.
+			if (float.IsNaN(o.x + o.y + o.z + d.x + d.y + d.z)) return false;
 			float t = -1f;
 			if (Height == null)
 			{

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 using ZaldaLio;
 
@@ -27,6 +28,17 @@ namespace Tests
 			GD.adventure.maps[0].Save();
 			Assert.Equal(adv, File.ReadAllText(advFile));
 			Assert.Equal(map, File.ReadAllText(mapFile));
+			// A band's start and end scripts, and a wall between squares, come back from the map file.
+			Map m = GD.adventure.maps[0];
+			m.Bands.Add(new Band { StartScript = new Script { Name = "Ambush" }, EndScript = new Script { Name = "Flee" } });
+			m.Interior.Add(new obj(10.5f, 0, 20.25f, 1, "INT100001"));
+			m.Save();
+			GD.LoadAdventure("ADV767786");
+			m = GD.adventure.maps[0];
+			Assert.Equal("Ambush", m.Bands.Single().StartScript.Name);
+			Assert.Equal("Flee", m.Bands.Single().EndScript.Name);
+			Assert.Equal(10.5f, m.Interior.Single().x);
+			Assert.Equal(20.25f, m.Interior.Single().z);
 
 			string styleFile = Path.Combine(data, "Gamedata", "MapParameters", "MP347112", "Test.terstyle");
 			File.WriteAllText(styleFile, "*Cavern\nFalse\n*VegDensity\n0.5\n*TerLayers\n\n*Type\nGround\n*TexName\nGrass\n*scale\n12\n*EndTerrainLayer\n*VegLayers\n*VegObjLayers\n*VegSpots\n*EndTerrainStyle\n");

@@ -374,6 +374,12 @@ namespace Tests
 			string list = File.ReadAllText(Path.Combine(data, camp + "Monsters.crelist"));
 			Assert.Contains("CRE900001", list);
 			Assert.Contains(ED.CurCreature.ID, list);
+			// X clears the resist adjustments, but not while it is typed into the drop field.
+			s.Do(Click(CreatureStatsWin.butResPlus[1]), Click(CreatureStatsWin.inpDrop), "key x");
+			Assert.Equal(1, ED.CurCreature.ResistAdjust[1]);
+			s.Do("key return", "key x");
+			Assert.Equal(0, ED.CurCreature.ResistAdjust[1]);
+			Assert.Equal("0", CreatureStatsWin.ResNum[1].text);
 			// Paste before any Copy leaves the stats as they are.
 			s.Do(Click(CreatureStatsWin.butPasteStats), "frames 1");
 			// X closes the creatures' windows.
@@ -395,6 +401,10 @@ namespace Tests
 			string map = MapFile().Replace("\r", "");
 			Assert.Contains("**Band\n\n*ID\n" + band.ID + "\n*pos\n" + mt.GetString(mt.V3toV2(GD.cam.lookvec) + new Vector2(10, 0)) + "\n", map);
 			Assert.Contains("*LeaderID\nCRE900001\n*creIDs\nCRE900001\n*CombatText", map);
+			// Ctrl+click splits the band in two, each with its one marker.
+			s.Do("hold left ctrl", Ground("click", -10, 0), "release left ctrl", "frames 1");
+			Assert.Equal(2, GD.map.Bands.Count);
+			Assert.Equal(2, GD.BandsGO.transform.childCount);
 			NoErrors();
 		}
 
@@ -502,6 +512,11 @@ namespace Tests
 			Assert.Contains("*Name\nGate\n*ID\n" + gate.ID + "\n*DestID\n" + start + "\n*mapID\n" + GD.map.ID + "\n", adv);
 			Assert.Contains("*Name\nStart\n*ID\n" + start + "\n*DestID\n" + gate.ID + "\n", adv);
 			Assert.Contains("Destination : Jungle Road - Start", s.Screen());
+			// A map with more points than the 15 buttons shows the first 15, and they link.
+			string road = GD.GetTravelPoint(start).mapID;
+			for (int i = 0; i < 15; i++) GD.adventure.TravelPoints.Add(new TravelPoint("Post" + i, new Vector2(i, 0), GD.GetMap(road)));
+			s.Do("click \"Jungle Road\"", "click \"Post8\"");
+			Assert.Equal("Post8", GD.GetTravelPoint(gate.DestID).Name);
 			NoErrors();
 		}
 
@@ -570,6 +585,9 @@ namespace Tests
 			Assert.Contains("Halt!", scene);
 			Vector2 look = mt.V3toV2(GD.cam.lookvec);
 			Assert.Contains("*placements 0\n" + scn.CurScene.Characters[0].ID + " " + mt.GetString(look.x) + " " + mt.GetString(look.y) + " ", scene);
+			// Alt+click moves the selected goblin; a right click with no one near removes nothing.
+			s.Do("hold left alt", Ground("click", 12, 0), "release left alt", Ground("click", 12, -20) + " 1");
+			Assert.True(mt.Distance(look + new Vector2(12, 0), scn.CurStep.placements.Single().pos) < 0.01f);
 			// Test Scene! plays it: the talk shows in the dialog window.
 			s.Do("click \"Test Scene!\"", "frames 90");
 			Assert.True(scn.Playing);

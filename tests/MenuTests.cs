@@ -63,6 +63,8 @@ namespace Tests
 			Scene s = Game.Start();
 			s.Do("click \"New Party\"", "frames 30");
 			Click(s, "CUSTOMIZE PARTY");
+			// The party step's window gives way to the character's.
+			Assert.DoesNotContain("RANDOM PARTY", s.Screen());
 			// Character 1: the Rogue archetype, renamed and saved.
 			Click(s, "Rogue");
 			TypeName(s, "Ayla", "Rogue".Length);

@@ -409,6 +409,9 @@ namespace Tests
 			// The failed condition that ended the last script does not hold back the next one.
 			Run(s, "#var Gold - 2");
 			Assert.Equal(10, Var.GetValue("Gold"));
+			// #go back to a label above repeats the lines in between.
+			Run(s, Lines("*L", "#var Gold + 1", "(var Gold = 11) #go *L"));
+			Assert.Equal(12, Var.GetValue("Gold"));
 
 			// A quest giver script gives its quest when it ends; a success script ends it only with SuccessEnd.
 			Quest q = GD.GetQuest("QST900001");

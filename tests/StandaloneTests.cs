@@ -156,14 +156,19 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RockMeshIsBuiltOnceInPlayMode()
+		public void RockMeshIsBuiltInPlayModeAndFollowsItsSettings()
 		{
 			Scene s = new Scene("rock").Do("frames 1");
 			Mesh mesh = s.Get<MeshFilter>("Rock").mesh;
 			Assert.Equal("Rock Mesh", mesh.name);
 			Assert.Equal(1536, mesh.vertexCount);
 			Assert.Equal(2304, mesh.triangles.Length);
+			// Realtime update rebuilds on a change; without it, only bUpdate does.
 			s.Do("set Rock widthSegments 4", "frames 2");
+			Assert.Equal(1024, mesh.vertexCount);
+			s.Do("set Rock bRealtimeUpdate false", "set Rock widthSegments 8", "frames 2");
+			Assert.Equal(1024, mesh.vertexCount);
+			s.Do("set Rock bUpdate true", "frames 1");
 			Assert.Equal(1536, mesh.vertexCount);
 		}
 

@@ -203,12 +203,13 @@ namespace Procedural
 
 
 		/// <summary>
-		/// The build block runs only while Generated is false, which play mode sets after the first
-		/// build; in edit mode it runs every frame. Bounds can be refreshed on request either way.
+		/// The build block runs while Generated is false, which play mode sets after the first build,
+		/// and after that on bUpdate, or on every frame while bRealtimeUpdate is on; in edit mode it
+		/// runs every frame. Bounds can be refreshed on request either way.
 		/// </summary>
 		void LateUpdate()
 		{
-			if ( !Generated )
+			if ( !Generated || bUpdate || bRealtimeUpdate )
 			{
 				if ( !filter ) filter = GetComponent<MeshFilter>();
 

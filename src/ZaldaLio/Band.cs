@@ -98,10 +98,10 @@ namespace ZaldaLio {
 							creIDs.Add(s);
 						}
 					}
-					if (read == "GiverScript") {
+					if (read == "StartScript") {
 						StartScript = new Script(file);
 					}
-					if (read == "SuccessScript") {
+					if (read == "EndScript") {
 						EndScript = new Script(file);
 					}
 					if (read == "CombatText") {
@@ -166,13 +166,13 @@ namespace ZaldaLio {
 			}
 			if(Placed && Action == 2) {
 				int away = 0;
-				foreach (Actor c in party.chars) {
+				foreach (Actor c in party.alive) {
 					if (mt.Distance(pos, c.pos) > 50) {
 						away++;
 					}
 				}
-				// Party members farther than 50 are counted against the living count. On a match
-				// the actors head back and a 240 timer starts.
+				// Living party members farther than 50 are counted against the living count. On a
+				// match the actors head back and a 240 timer starts.
 				if (away == party.alive.Count) {
 					foreach (Actor a in actors) {
 						a.ReturnToBandPos();
@@ -302,8 +302,8 @@ namespace ZaldaLio {
 
 		/// <summary>
 		/// Any unique creature beats every non-unique one. Within that, the highest level wins and
-		/// ties are broken at random. IDs with no creature are skipped, and an empty creIDs leaves
-		/// the leader unchanged.
+		/// ties are broken at random. IDs with no creature are skipped, so when none has one the band
+		/// is left with no leader. An empty creIDs leaves the leader unchanged.
 		/// </summary>
 		public void FindLeader() {
 			if(creIDs.Count == 0) {
@@ -339,6 +339,9 @@ namespace ZaldaLio {
 						}
 					}
 				}
+			}
+			if (possibleCreatures.Count == 0) {
+				return;
 			}
 			LeaderID = possibleCreatures[mt.rnd(possibleCreatures.Count-1)].ID;
 			// Removes one copy so the leader is not also listed as a member.
@@ -507,6 +510,9 @@ namespace ZaldaLio {
 			int tries = 0;
 			do {
 				tries++;
+				// The bands of a failed try are dropped, and their markers with them.
+				b1.RemoveInEditor();
+				b2.RemoveInEditor();
 				l2.Clear();
 				l1.Clear();
 				foreach (string s in lst) {
@@ -545,6 +551,7 @@ namespace ZaldaLio {
 			CombatText = string.Empty;
 			creIDs.Clear();
 			AddBand(b1);
+			b1.RemoveInEditor();
 			b2.pos = mt.rndV2(pos, 5, 0f);
 			b2.Camp = Camp;
 			return b2;

@@ -180,9 +180,9 @@ namespace ZaldaLio
             }
 
             // Z and X both step forward to the next band, wrapping to index 0 after the last. When
-            // CurBand is null, IndexOf gives -1, so the first band is picked. With no bands, the
-            // keys do nothing.
-            if (Input.GetKeyDown(KeyCode.Z) && GD.map.Bands.Count > 0)
+            // CurBand is null, IndexOf gives -1, so the first band is picked. With no bands, or
+            // while an input field has the focus, the keys do nothing.
+            if (Input.GetKeyDown(KeyCode.Z) && GD.map.Bands.Count > 0 && UIInput.selection == null)
             {
                 int i = GD.map.Bands.IndexOf(EA.CurBand);
                 i++;
@@ -193,7 +193,7 @@ namespace ZaldaLio
                 GD.cam.lookvec = mt.V2toV3(EA.CurBand.pos);
                 Update();
             }
-            if (Input.GetKeyDown(KeyCode.X) && GD.map.Bands.Count > 0)
+            if (Input.GetKeyDown(KeyCode.X) && GD.map.Bands.Count > 0 && UIInput.selection == null)
             {
                 int i = GD.map.Bands.IndexOf(EA.CurBand);
                 i++;

@@ -541,11 +541,14 @@ chkNoBlood, chkNoSound, butLevelPlus, butLevelMinus;
                     }
                 }
             }
-            // Pressing X clears all resist adjustments, indices 0..11, without calling Update. The
-            // shown numbers stay stale until the next refresh.
-            if (Input.GetKeyDown(KeyCode.X))
+            // Pressing X, while no input field has the focus, clears all resist adjustments,
+            // indices 0..11, and refreshes the shown numbers.
+            if (Input.GetKeyDown(KeyCode.X) && UIInput.selection == null)
+            {
                 for (int j = 0; j <= 11; j++)
                     crea.ResistAdjust[j] = 0;
+                Update();
+            }
         }
 
 

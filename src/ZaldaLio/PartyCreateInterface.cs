@@ -1526,11 +1526,11 @@ namespace ZaldaLio
             return false;
         }
         /// <summary>
-        /// Hides every step window and shows only the one for this step. PartyWin is never hidden
-        /// here, so it stays open under the other steps.
+        /// Hides every step window and shows only the one for this step.
         /// </summary>
         public static void ShowStep(int step)
 		{
+			PartyWin.visible = false;
 			ArchetypesWin.visible = false;
 			AppearanceWin.visible = false;
 			StatsWin.visible = false;

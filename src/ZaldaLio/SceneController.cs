@@ -52,15 +52,13 @@ public static class scn
                 {
                     if (mode == 0)  // CHARACTER EDITOR MODE
                     {
-                        if (input.alt && input.mb1)         // Place new position for selected character
+                        if (input.alt && input.mb1 && SelChar != null)         // Place new position for selected character
                         {
-                            SelChar = GetNearestCharacter(input.v2);
                             PlaceCharacter(SelChar, input.v2, 0);
                             PlacingChar = true;
                         }
-                        if (input.ctrl && input.mb1)        // Point Character
+                        if (input.ctrl && input.mb1 && SelChar != null)        // Point Character
                         {
-                            SelChar = GetNearestCharacter(input.v2);
                             PlacingChar = true;
                             PointCharacter(SelChar, input.v2);
                         }
@@ -80,8 +78,9 @@ public static class scn
                         }
 
                         // Only a placement held in CurStep's own list is removed; one inherited
-                        // from an earlier step stays. The step is then placed again.
-                        if (input.mc2) { CurStep.placements.Remove(GetCurrentPlacement(GetNearestCharacter(input.v2))); PlaceSceneStep(CurStepNum); }
+                        // from an earlier step stays. The step is then placed again. A click with no
+                        // character near does nothing.
+                        if (input.mc2 && GetNearestCharacter(input.v2) != null) { CurStep.placements.Remove(GetCurrentPlacement(GetNearestCharacter(input.v2))); PlaceSceneStep(CurStepNum); }
                     }
 
                     if (mode == 1)  // CAMERA CONTROL MODE

@@ -458,7 +458,7 @@ namespace ZaldaLio
 			
 			int temp=0;
 			foreach(string ln in ActionLines){
-				if(ln.Contains(lab)){
+				if(ln[0]=='*' && ln.Contains(lab)){
 					CurrentLine = temp; // This will point the next cycle in "nextline" to the position after the label
 				}
 				temp++;

@@ -214,11 +214,13 @@ namespace ZaldaLio
                 {
                     int ind = 0;
                     // ind counts only points on destmap, in list order, matching how Update labels
-                    // butTravelPnt; more than 15 such points overruns the array.
+                    // butTravelPnt; points past the 15 buttons have none.
                     foreach (TravelPoint tp in GD.adventure.TravelPoints)
                     {
                         if (tp.mapID == destmap.ID)
                         {
+                            if (ind >= 15)
+                                break;
                             // A plain click links both ways; Ctrl+click sets only this point's
                             // destination and leaves the target's link alone.
                             if (input.ctrl == false && input.mc1 && ov == butTravelPnt[ind].ID)
@@ -299,6 +301,8 @@ namespace ZaldaLio
                 {
                     if (tp.mapID == destmap.ID)
                     {
+                        if (i >= 15)
+                            break;
                         butTravelPnt[i].text = tp.Name;
                         butTravelPnt[i].ForceInvisible = false; 
                         i++;

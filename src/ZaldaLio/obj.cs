@@ -66,9 +66,9 @@ namespace ZaldaLio {
 			}
 			if (Format == 1) {
 				
-				x = mt.GetInt(pr[0]);
-				y = mt.GetInt(pr[1]);
-				z = mt.GetInt(pr[2]);
+				x = mt.GetNum(pr[0]);
+				y = mt.GetNum(pr[1]);
+				z = mt.GetNum(pr[2]);
 				d = mt.GetInt(pr[3]);
 				typeID = pr[4];
 				
